@@ -189,7 +189,7 @@ namespace ZalreDor
         public bool SendBeaconDataToServer(Point pt, BeaconRecord record = null, bool retrying = false)
         {
             var mode = "I " + PUB.Settings.BeaconInterval.ToString();
-            if (PUB.Settings.BeaconMode == BeaconModeType.Loose)
+            if (PUB.Settings.BeaconMode == Config.BeaconModeOptions.Location)
                 mode = "L";
 
             if (retrying)

@@ -133,9 +133,9 @@ namespace ZalreDor
                         your_track.AddPoint(cur_location);
                     }
 
-                    // Beacon reports go out only in backlog mode, and only on accepted fixes;
+                    // Beacon reports go out only in Location mode, and only on accepted fixes;
                     // PUB.beacon is checked for null before use.
-                    if (Common.Activation.IsBeaconUser() && PUB.beacon != null && PUB.beacon.IsBeaconRunning && PUB.Settings.BeaconMode == BEACONMODE.BacklogMode)
+                    if (Common.Activation.IsBeaconUser() && PUB.beacon != null && PUB.beacon.IsBeaconRunning && PUB.Settings.BeaconMode == Config.BeaconModeOptions.Location)
                     {
                         PUB.beacon.SendBeaconData("");
                         PUB.beacon.CheckBacklog();

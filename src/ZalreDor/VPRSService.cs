@@ -8,7 +8,7 @@ using static Android.Widget.Toast;
 using System.IO;
 using static Android.Graphics.Paint;
 using Environment = Android.OS.Environment;
-using XMLTools;
+using Activation = ZalreDor.Common.Activation;
 using ZalreDor.exchange;
 using ZalreDor.Common;
 using System.Xml;

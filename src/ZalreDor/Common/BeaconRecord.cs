@@ -1,6 +1,5 @@
 using System;
 using Android.OS;
-using ZalreDor.Schema;
 using SQLite;
 using ZalreDor.Common;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using Android.Util;
-using Schema;
-using PUB;
+using static ZalreDor.Common.Schema;
+using static ZalreDor.PUB;
 using SQLite;
 using System.IO;
 using Environment = System.Environment;

@@ -159,7 +159,7 @@ namespace ZalreDor.Common
             return null;
         }
 
-        internal static bool SaveDevice(Device d, bool WebUpdate)
+        internal static bool SaveDevice(Device d, bool WebUpdate = false)
         {
             bool successful = false;
  
