@@ -214,7 +214,7 @@ namespace ZalreDor
                 "backlog=" + retrying.ToString()
             );
 
-            System.Net.HttpWebRequest request = HttpWebRequest.Create(sReqUrl) as HttpWebRequest;
+            System.Net.HttpWebRequest request = HttpWebRequest.Create(PUB.Redirect(sReqUrl)) as HttpWebRequest;
             request.Timeout = 20000;
             request.ProtocolVersion = HttpVersion.Version10;
             request.ContentType = "text/html";

@@ -40,6 +40,11 @@ namespace ZalreDor
         public string VPRSUser = "";
         public bool ShowEnhancedLabels = false;
         public bool LockWhenRecording = false;
+        /// <summary>
+        /// When set (e.g. "http://127.0.0.1:8080"), every web request goes to this scheme and host
+        /// instead of the one the code names; empty leaves the code's own addresses.
+        /// </summary>
+        public string ServerAddress = "";
 
         public static Config Load(string file)
         {

@@ -25,7 +25,7 @@ namespace ZalreDor
         /// </summary>
         List<Tuple<string, string, string>> SyncFiles = new List<Tuple<string, string, string>>();
         List<string> SyncFilesDisplay = new List<string>();
-        exchange.WelvoRioExchangeService ws = new exchange.WelvoRioExchangeService();
+        exchange.WelvoRioExchangeService ws = PUB.ExchangeService();
         private const string exchange_api_key = "YOUR_EXCHANGE_APP_ID";
         private enum FileSyncState
         {
@@ -170,7 +170,7 @@ namespace ZalreDor
 
                     try
                     {
-                        using (Stream content_stream = wc.OpenRead(server_filename))
+                        using (Stream content_stream = wc.OpenRead(PUB.Redirect(server_filename)))
                         {
                             byte[] buffer = new byte[1024 * 16];
 

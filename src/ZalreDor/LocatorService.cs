@@ -205,7 +205,7 @@ namespace ZalreDor
         // the SarManToken is non-empty if the user is SarMan.
         public static bool PushRouteToServer(Route route)
         {
-            WelvoRioExchangeService svc = new WelvoRioExchangeService();
+            WelvoRioExchangeService svc = PUB.ExchangeService();
             try
             {
                 // first try push to WelvoRio
@@ -246,7 +246,7 @@ namespace ZalreDor
         public static bool PushVPRSToServer(Route route)
         {
             // Same upload sequence as PushRouteToServer.
-            WelvoRioExchangeService svc = new WelvoRioExchangeService();
+            WelvoRioExchangeService svc = PUB.ExchangeService();
             try
             {
                 // first try push to WelvoRio

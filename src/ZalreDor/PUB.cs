@@ -64,6 +64,26 @@ namespace ZalreDor
             }
         }
 
+        /// <summary>
+        /// The url with its scheme and host replaced by the ServerAddress setting, when it is set.
+        /// </summary>
+        public static string Redirect(string url)
+        {
+            if (Settings.ServerAddress.Length == 0)
+                return url;
+            return Settings.ServerAddress.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
+
+        /// <summary>
+        /// The exchange service's proxy, pointed at the ServerAddress setting when it is set.
+        /// </summary>
+        public static exchange.WelvoRioExchangeService ExchangeService()
+        {
+            var service = new exchange.WelvoRioExchangeService();
+            service.Url = Redirect(service.Url);
+            return service;
+        }
+
         public static void LogError(string message, Exception ex)
         {
             Log.Write(message, ex);
@@ -180,7 +200,7 @@ namespace ZalreDor
             try
             {
                 string error = "";
-                if (!new exchange.WelvoRioExchangeService().SetSyncFilesFlag(Activation.ActEmail, Activation.ActPassword, Activation.GetDeviceID(), value, ref error))
+                if (!ExchangeService().SetSyncFilesFlag(Activation.ActEmail, Activation.ActPassword, Activation.GetDeviceID(), value, ref error))
                     throw new Exception(error);
                 return true;
             }

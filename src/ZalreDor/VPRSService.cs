@@ -105,7 +105,7 @@ namespace ZalreDor
         /// <returns>Returns true when the GPX file of the POIs was written and sent</returns>
         public static Boolean PushVPRSFileToServer()
         {
-            WelvoRioExchangeService MXTMService = new WelvoRioExchangeService();
+            WelvoRioExchangeService MXTMService = PUB.ExchangeService();
             // There is one file per device name, and each run rebuilds it from scratch.
             string LocalReturnFilename = PUB.Settings.UserDataFolder + "/inbound_" + Activation.ActDeviceName + ".gpx";
             try

@@ -32,6 +32,27 @@ namespace ZalreDor.Common
         }
 
         /// <summary>
+        /// Reads this device's synchronisation file from the exchange service.
+        /// </summary>
+        /// <returns>A list of sync items, or null if not successful.</returns>
+        public static List<System.Tuple<string, string, string>> ReadFromServer()
+        {
+            try
+            {
+                byte[] data;
+                string error = "";
+                if (!PUB.ExchangeService().PullSyncFile(Activation.ActEmail, Activation.ActPassword, Activation.GetDeviceID(), ref error, out data))
+                    throw new System.Exception(error);
+                return Read(data, MxpData.MapsFolder);
+            }
+            catch (System.Exception e)
+            {
+                Log.Write("Could not read the sync file from the server.", e);
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Reads from the synchronisation file and returns a list of all data items.
         /// </summary>
         /// <param name="data">The compressed sync file data to read</param>

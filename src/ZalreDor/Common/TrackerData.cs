@@ -241,7 +241,7 @@ namespace ZalreDor.Common
                                 "trailopacity="+ Convert.ToString(d.trailOpacity),
                                 "colour=" + d.iconColour.Replace("#", "%23") ,
                                 "fill="+ Convert.ToString(d.iconFill)};
-                request = (HttpWebRequest)HttpWebRequest.Create(string.Format(uri, args));
+                request = (HttpWebRequest)HttpWebRequest.Create(PUB.Redirect(string.Format(uri, args)));
             }
             else if (d.type == "MOBILE")
             {
@@ -257,7 +257,7 @@ namespace ZalreDor.Common
                                 "trailopacity="+ Convert.ToString(d.trailOpacity),
                                 "colour=" + d.iconColour.Replace("#", "%23") ,
                                 "fill="+ Convert.ToString(d.iconFill)};
-                request = (HttpWebRequest)HttpWebRequest.Create(string.Format(uri, args));
+                request = (HttpWebRequest)HttpWebRequest.Create(PUB.Redirect(string.Format(uri, args)));
             }
 
             if (request == null)
@@ -298,7 +298,7 @@ namespace ZalreDor.Common
             //Get devices from Web site
             string uri = "http://yb.tracking-service.example/Devices.asmx/Get?username={0}&password={1}";
             object[] args = { PUB.Settings.TrackerUsername, PUB.Settings.TrackerPassword };
-            WebRequest request = WebRequest.Create(string.Format(uri, args));
+            WebRequest request = WebRequest.Create(PUB.Redirect(string.Format(uri, args)));
             request.Timeout = 5000;
             request.ContentType = "application/xml";
             request.Method = "GET";
@@ -555,7 +555,7 @@ namespace ZalreDor.Common
             double lon = 0;
             string uri = "http://www.tracking-service.example/gprs/spot2/0004_records_device_id_braririo_id.php?customer_id={0}&braririo_id={1}";
             object[] args = { customerID, deviceID };
-            WebRequest request = WebRequest.Create(string.Format(uri, args));
+            WebRequest request = WebRequest.Create(PUB.Redirect(string.Format(uri, args)));
             request.Timeout = 10000;
             request.ContentType = "text/html";
             request.Method = "GET";
@@ -611,7 +611,7 @@ namespace ZalreDor.Common
                             "braririo_id="+device.braririoID,
                             "timestamp="+epoch_from.ToString()};
                         
-            WebRequest request = WebRequest.Create(string.Format(uri, args));
+            WebRequest request = WebRequest.Create(PUB.Redirect(string.Format(uri, args)));
             request.Timeout = 10000;
             request.ContentType = "text/html";
             request.Method = "GET";
@@ -766,7 +766,7 @@ namespace ZalreDor.Common
                             "braririo_id="+device.id,
                             "timestamp="+epoch_from.ToString() };
 
-            WebRequest request = WebRequest.Create(string.Format(uri, args));
+            WebRequest request = WebRequest.Create(PUB.Redirect(string.Format(uri, args)));
             request.Timeout = 10000;
             request.ContentType = "text/html";
             request.Method = "GET";

@@ -552,7 +552,7 @@ namespace ZalreDor.Common
         /// </summary>
         public static bool PushPOIFileToServer()
         {
-            ZalreDor.exchange.WelvoRioExchangeService service = new WelvoRioExchangeService();
+            ZalreDor.exchange.WelvoRioExchangeService service = PUB.ExchangeService();
             string fileName = PUB.Settings.UserDataFolder + "/inbound_" + Activation.ActDeviceName + ".gpx";
             if (PUB.Settings.UserDataFolder.Length == 0)
             {
