@@ -10,6 +10,7 @@ using Android.OS;
 using ZalreDor.Common;
 using Android.Widget;
 using Math = System.Math;
+using Color = Android.Graphics.Color;
 using Point = ZalreDor.Common.Point;
 using System.Runtime.CompilerServices;
 

@@ -9,6 +9,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Java.IO;
+using ZalreDor.Common;
 
 namespace ZalreDor
 {

@@ -71,7 +71,7 @@ namespace ZalreDor
         {
             if (Settings.ServerAddress.Length == 0)
                 return url;
-            return Settings.ServerAddress.TrimEnd('/') + new Uri(url).PathAndQuery;
+            return Settings.ServerAddress.TrimEnd('/') + new System.Uri(url).PathAndQuery;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace ZalreDor
     /// The start: loads the settings, creates the folders, databases and services, loads the maps
     /// and entities into PUB, then hands over to the main screen.
     /// </summary>
-    [Activity(Label = "ZalreDor", MainLauncher = true, NoHistory = true, Theme = "@style/Theme_DarkNoActionBar")]
+    [Activity(Label = "ZalreDor", MainLauncher = true, Theme = "@style/Theme_DarkNoActionBar")]
     public class SplashScreenActivity : Activity
     {
         protected override void OnCreate(Bundle bundle)

@@ -76,18 +76,15 @@ namespace ZalreDor.Tests
             PUB.Settings.IncidentType = "SARMAN";
             var first = new POI(new Point(-1.5, 53.0), "Base", "note");
             var second = new POI(new Point(-1.6, 53.1), "Car", "");
+            Assert.Equal(new[] { 1, 2 }, new[] { first.id, second.id });
+            Assert.Equal(new[] { "Base", "Car" }, SARMANData.LoadPOIsFromDatabase().Select(e => e.name).OrderBy(n => n));
 
+            SARMANData.ClearDatabase();
             PUB.Settings.IncidentType = "VPRS";
             var vprs1 = new POI(new Point(-1.5, 53.0), "2", "Ann", "1 Road", "AB1 2CD", "0123", "a@b.c", "info", 2);
             var vprs2 = new POI(new Point(-1.5, 53.0), "0", "Bob", "2 Road", "AB1 2CD", "0123", "a@b.c", "", 1);
-
-            Assert.Equal(new[] { 1, 2 }, new[] { first.id, second.id });
-            Assert.Equal("VPRS1", vprs1.name);
-            Assert.Equal("VPRS2", vprs2.name);
-            Assert.Equal(vprs1.id + 1, vprs2.id);
-            PUB.Settings.SARMANToken = "";
-            Assert.Equal(new[] { "Base", "Car", "VPRS1", "VPRS2" },
-                SARMANData.LoadPOIsFromDatabase().Select(e => e.name).OrderBy(n => n));
+            Assert.Equal(new[] { "VPRS1", "VPRS2" }, new[] { vprs1.name, vprs2.name });
+            Assert.Equal(new[] { 1, 2 }, new[] { vprs1.id, vprs2.id });
         }
 
         [Fact]

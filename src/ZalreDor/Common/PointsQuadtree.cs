@@ -207,7 +207,7 @@ namespace ZalreDor.Common
                     // db, so saving works even if CreateDatabaseTables has not run.
                     using (var connection = new SQLiteConnection(BeaconData.DBpath, true))
                     {
-                        connection.InsertOrReplace(newrecord);
+                        connection.Insert(newrecord);
                         Log.Write("TraceR: Record saved for retry: " + newrecord.ID + " | " + newrecord.Lat + " | " + newrecord.Lon + " | " + newrecord.Timestamp);
                     }
                 }

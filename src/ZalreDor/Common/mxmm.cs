@@ -276,6 +276,8 @@ namespace ZalreDor.Common
             t = (from tile in Tiles
                  select tile
                  ).Aggregate((tile1, tile2) => tile1.t > tile2.t ? tile1 : tile2).t;
+            w = r - l;
+            h = t - b;
             cx = (l + r) / 2;
             cy = (b + t) / 2;
             mxpData.ZoomMin -= 1;
