@@ -125,7 +125,7 @@ namespace ZalreDor
                                                     altitude: PUB.locator.cur_location.altitude,
                                                     speed: PUB.locator.cur_location.speed);
 
-                            if (PUB.beacon.SendBeaconDataToServer(objPoint: point, ctx: null, isTracking: false))
+                            if (PUB.beacon.SendBeaconDataToServer(point, null, false))
                             {
                                 Toast.MakeText(this, "Sign In Sent.", ToastLength.Short).Show();
                             }
@@ -187,7 +187,7 @@ namespace ZalreDor
                                                     altitude: PUB.locator.cur_location.altitude,
                                                     speed: PUB.locator.cur_location.speed);
 
-                            if (PUB.beacon.SendBeaconDataToServer(objPoint: point, ctx: null, isTracking: false))
+                            if (PUB.beacon.SendBeaconDataToServer(point, null, false))
                             {
                                 Toast.MakeText(this, "Arrived at Cas Site Sent.", ToastLength.Short).Show();
                             }
@@ -272,7 +272,7 @@ namespace ZalreDor
                                                             altitude: PUB.locator.cur_location.altitude,
                                                             speed: PUB.locator.cur_location.speed);
 
-                                    if (PUB.beacon.SendBeaconDataToServer(objPoint: point, ctx: null, isTracking: false))
+                                    if (PUB.beacon.SendBeaconDataToServer(point, null, false))
                                     {
                                         Toast.MakeText(this, "Evidence message Sent.", ToastLength.Short).Show();
                                     }
@@ -357,7 +357,7 @@ namespace ZalreDor
                                                     altitude: PUB.locator.cur_location.altitude,
                                                     speed: PUB.locator.cur_location.speed);
 
-                            if (PUB.beacon.SendBeaconDataToServer(objPoint: point, ctx: null, isTracking: false))
+                            if (PUB.beacon.SendBeaconDataToServer(point, null, false))
                             {
                                 Toast.MakeText(this, "Check In / OK Sent.", ToastLength.Short).Show();
                             }
@@ -576,7 +576,7 @@ namespace ZalreDor
                                                     altitude: PUB.locator.cur_location.altitude,
                                                     speed: PUB.locator.cur_location.speed);
 
-                            if (PUB.beacon.SendBeaconDataToServer(objPoint: point, ctx: null, isTracking: false))
+                            if (PUB.beacon.SendBeaconDataToServer(point, null, false))
                             {
                                 Toast.MakeText(this, "Custom Message Sent.", ToastLength.Short).Show();
                             }
@@ -874,7 +874,7 @@ namespace ZalreDor
                                                     altitude: PUB.locator.cur_location.altitude,
                                                     speed: PUB.locator.cur_location.speed);
 
-                            if (PUB.beacon.SendBeaconDataToServer(objPoint: point, ctx: null, isTracking: false))
+                            if (PUB.beacon.SendBeaconDataToServer(point, null, false))
                             {
                                 // The toast names whichever message went out, so the user can see
                                 // whether SOS or SOS_Cancel was sent.

@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Widget;
 
 using ZalreDor.Common;
+using Color = Android.Graphics.Color;
 
 namespace ZalreDor
 {
