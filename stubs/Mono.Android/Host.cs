@@ -81,6 +81,8 @@ namespace Android.App
             values.Clear();
             resourceNames.Clear();
             resourceType = Types().FirstOrDefault(t => t.Name == "Resource" && !t.IsNested && t.GetNestedType("Layout") != null);
+            // As Xamarin's runtime does at start: the app hands its libraries their resource ids.
+            resourceType?.GetMethod("UpdateIdValues")?.Invoke(null, null);
             foreach (var kind in resourceType?.GetNestedTypes() ?? new Type[0])
             {
                 resourceNames[kind.Name] = kind.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int))
