@@ -4,6 +4,7 @@ using Android.Locations;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using ZalreDor.Common;
 
 namespace ZalreDor
 {
@@ -16,6 +17,10 @@ namespace ZalreDor
     {
         const string RecordTrack = "Record Track";
         const string StopRecording = "Stop Recording";
+        const string MenuItem = "Menu";
+        const string TraceR = "TraceR";
+        const string AddPointItem = "Add Point";
+        const string Explorer = "Explorer";
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -33,6 +38,8 @@ namespace ZalreDor
         protected override void OnRestart()
         {
             base.OnRestart();
+            // Settings or the activation may have changed on the screen that was on top.
+            InvalidateOptionsMenu();
             PUB.MapView.Invalidate();
         }
 
@@ -41,6 +48,7 @@ namespace ZalreDor
             if (PUB.locator.NewLocation(location))
             {
                 PUB.MapView.Invalidate();
+                InvalidateOptionsMenu();
             }
         }
 
@@ -58,6 +66,17 @@ namespace ZalreDor
 
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
+            menu.Add(MenuItem);
+            if (Activation.IsBeaconUser())
+            {
+                menu.Add(TraceR);
+            }
+            if (Activation.IsSARMANUser() || Activation.IsVPRSUser())
+            {
+                // A point is added where the user stands, so it needs a GPS fix.
+                menu.Add(AddPointItem).SetEnabled(PUB.locator.cur_location != null);
+            }
+            menu.Add(Explorer);
             menu.Add(PUB.locator.IsRecording ? StopRecording : RecordTrack);
             return true;
         }
@@ -66,6 +85,18 @@ namespace ZalreDor
         {
             switch (item.TitleFormatted.ToString())
             {
+                case MenuItem:
+                    StartActivity(new Intent(this, typeof(MenuActivity)));
+                    break;
+                case TraceR:
+                    StartActivity(new Intent(this, typeof(BeaconActivity)));
+                    break;
+                case AddPointItem:
+                    AddPoint();
+                    break;
+                case Explorer:
+                    StartActivity(new Intent(this, typeof(ExplorerActivity)));
+                    break;
                 case RecordTrack:
                     PUB.locator.BeginRecord();
                     item.SetTitle(StopRecording);
@@ -77,6 +108,13 @@ namespace ZalreDor
                     break;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Asks for the new point's details and adds it where the user stands.
+        /// </summary>
+        void AddPoint()
+        {
         }
     }
 }

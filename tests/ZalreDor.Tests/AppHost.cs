@@ -39,6 +39,23 @@ namespace ZalreDor.Tests
             return Host.StartMainLauncher();
         }
 
+        /// <summary>
+        /// Activates features ("TraceR", "Tracker", "VPRS", "SARMAN") and map keys as only a
+        /// successful activation could, then lets the current screen rebuild its menu.
+        /// </summary>
+        public static void Activate(params string[] featuresOrKeys)
+        {
+            foreach (string name in featuresOrKeys)
+            {
+                if (name == "TraceR" || name == "Tracker" || name == "VPRS" || name == "SARMAN")
+                    Activation.Features.Add(name);
+                else
+                    Activation.Keys.Add(name);
+            }
+            Host.Current?.InvalidateOptionsMenu();
+            Host.RunUntilIdle();
+        }
+
         /// <summary>A GPS fix, handled as the device handles it.</summary>
         public static void Gps(double lat, double lon)
         {

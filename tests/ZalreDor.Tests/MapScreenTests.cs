@@ -36,7 +36,7 @@ namespace ZalreDor.Tests
         public void ActivatedMapIsDrawnAroundTheUsersPosition()
         {
             StartWithMap();
-            Activation.Keys.Add("P-LEEDS");
+            AppHost.Activate("P-LEEDS");
             AppHost.Gps(Lat + 0.001, Lon);
 
             Assert.NotNull(PUB.locator.cur_location);
