@@ -73,6 +73,7 @@ namespace ZalreDor.Tests
                 initialised = true;
             }
             Host.Reset();
+            Directory.CreateDirectory(Home);
             SARMANData.db?.Close();
             TrackerData.db?.Close();
             BeaconData.db?.Close();
