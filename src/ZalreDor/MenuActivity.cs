@@ -142,6 +142,8 @@ namespace ZalreDor
         // User taps the back button
         public override void OnBackPressed()
         {
+            // The Settings tab's handlers change PUB.Settings only; leaving the menu keeps them.
+            PUB.SaveConfig();
             Finish();
         }
 
@@ -1580,8 +1582,8 @@ namespace ZalreDor
         }
 
         /// <summary>
-        /// Stores the spinner position, not a minute value. Config is saved on every selection,
-        /// changed or not.
+        /// Stores the spinner position, not a minute value, and gives the VPRS countdown its new
+        /// length. Config is saved on every selection, changed or not.
         /// </summary>
         private void SpinnerMinutes_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
@@ -1590,6 +1592,7 @@ namespace ZalreDor
             if (PUB.Settings.VPRSSyncMinutes != e.Position)
             {
                 PUB.Settings.VPRSSyncMinutes = e.Position;
+                PUB.vprs.TimerSecondsDefault = e.Position * 60;
             }
 
             PUB.SaveConfig();

@@ -407,8 +407,13 @@ namespace Android.Widget
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
+        /// <summary>A negative position keeps the current choice, as Android's layout pass does.</summary>
         public override void SetSelection(int position)
         {
+            if (position < 0 && Count > 0)
+            {
+                return;
+            }
             base.SetSelection(position);
             if (checkPosted)
             {
