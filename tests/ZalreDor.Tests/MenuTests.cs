@@ -308,6 +308,9 @@ namespace ZalreDor.Tests
                 Assert.Equal("Close Incident", Host.Dialog.Title);
                 Assert.Equal("Data Sent", Toast("Data Sent"));
                 Assert.Contains("<insertedBy>Sam</insertedBy>", File.ReadAllText(sent));
+                Host.Toasts.Clear();
+                Host.Dialog.Press("Yes");
+                Assert.Equal("Data Sent", Toast("Data Sent"));
             }
         }
 

@@ -112,6 +112,7 @@ namespace ZalreDor.Common
             {
                 db = new SQLiteConnection(DBpath);
                 db.CreateTable<Schema.PointsOfInterest>();
+                db.CreateTable<Schema.Incidents>();
             }
             catch (Exception ex)
             {

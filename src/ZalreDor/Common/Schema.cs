@@ -34,6 +34,7 @@ namespace ZalreDor.Common
             var sqlitePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             var db = new SQLiteAsyncConnection(Path.Combine(sqlitePath, "sarman.db"), true);
             db.CreateTableAsync<PointsOfInterest>();
+            db.CreateTableAsync<Incidents>();
         }
         /// <summary>
         /// ID is the local auto-increment key and is separate from the DeviceID string.
@@ -110,6 +111,19 @@ namespace ZalreDor.Common
             public string Device { get; set; }
             public bool Deleted { get; set; }
             public string DeletedTimestamp { get; set; }
+        }
+
+        /// <summary>
+        /// The local incidents; closing one marks it Closed with the time and the reason.
+        /// </summary>
+        public class Incidents
+        {
+            [PrimaryKey, AutoIncrement]
+            public int ID { get; set; }
+            public string Token { get; set; }
+            public string Status { get; set; }
+            public string Closed { get; set; }
+            public string Reason_Closed { get; set; }
         }
 
         public class BeaconRecord
