@@ -157,6 +157,7 @@ namespace ZalreDor
                 // first download the files from the server.
                 int i = 0;
                 int sync_file_error_count = 0;
+                int files_done = 0;
                 SetSyncFileErrorCount(sync_file_error_count);
                 foreach (Tuple<string, string, string>file in SyncFiles)
                 {
@@ -262,8 +263,9 @@ namespace ZalreDor
                         PUB.LogError("Could not download file from server.", ex);
                     }
                     // Total progress advances by one for every file, whether it was downloaded,
-                    // skipped or failed. With 5 files and 2 failures it still ends at 5/5.
-                    SetTotalProgress(FileSyncProgressTotalProgress.Progress + 1, FileSyncProgressTotalProgress.Max);
+                    // skipped or failed. With 5 files and 2 failures it still ends at 5/5. It is
+                    // counted here: the bar's Progress is set by posts that may not have run yet.
+                    SetTotalProgress(++files_done, FileSyncProgressTotalProgress.Max);
                 }
 
                 // This is reached only when the loop completes, including runs with errors. A

@@ -140,7 +140,11 @@ namespace ZalreDor
                 foreach (XmlNode pt in trk.SelectNodes("g:trkseg/g:trkpt", ns))
                     points.Add(point(pt));
                 XmlNode name = trk.SelectSingleNode("g:name", ns);
-                yield return new Route(name != null ? name.InnerText : Path.GetFileNameWithoutExtension(file), Path.GetFileNameWithoutExtension(file), points);
+                var route = new Route(name != null ? name.InnerText : Path.GetFileNameWithoutExtension(file), Path.GetFileNameWithoutExtension(file), points);
+                // Drawing draws a route only with a line width and colour: the recorded track's blue.
+                route.AttachData(Entity.DataNames.linewidth, 3f);
+                route.AttachData(Entity.DataNames.linecolor, new Common.Color(0, 0, 255, 100));
+                yield return route;
             }
             foreach (XmlNode wpt in doc.SelectNodes("/g:gpx/g:wpt", ns))
                 yield return point(wpt);

@@ -670,6 +670,10 @@ namespace Android.App
             if (v is TextView t)
             {
                 s.Append(t.Text.Length > 0 ? " \"" + t.Text.Replace("\n", "\\n") + "\"" : t.Hint != null ? " hint \"" + t.Hint + "\"" : "");
+                if (t.CurrentTextColor != 0 && t.CurrentTextColor != Color.Black.ToArgb())
+                {
+                    s.Append(" text #" + (t.CurrentTextColor & 0xffffff).ToString("x6"));
+                }
             }
             if (v is CompoundButton c)
             {

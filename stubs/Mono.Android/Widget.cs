@@ -26,9 +26,12 @@ namespace Android.Widget
         }
 
         public string Hint { get; set; }
+        /// <summary>The colour given with SetTextColor (ARGB); 0 until one is given.</summary>
+        public int CurrentTextColor { get; private set; }
 
         public void SetTextColor(Color color)
         {
+            CurrentTextColor = color.ToArgb();
         }
 
         public void SetHighlightColor(Color color)
