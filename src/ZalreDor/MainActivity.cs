@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Locations;
@@ -111,10 +113,48 @@ namespace ZalreDor
         }
 
         /// <summary>
-        /// Asks for the new point's details and adds it where the user stands.
+        /// Asks for the new point's details and adds it where the user stands: a name and a note
+        /// for a SARMAN incident, the VPRS details and type for a VPRS one. A SARMAN point needs a
+        /// name; a VPRS point's occupants are empty or a number ("3" or "3+"), which the map shows.
+        /// With sync type 1 (on save) the points are pushed at once, as Sync Now does.
         /// </summary>
         void AddPoint()
         {
+            bool vprs = PUB.Settings.IncidentType == "VPRS";
+            View view = LayoutInflater.Inflate(vprs ? Resource.Layout.add_vprs_point : Resource.Layout.add_point, null);
+            Func<int, string> text = id => view.FindViewById<EditText>(id).Text;
+            new AlertDialog.Builder(this)
+                .SetTitle(vprs ? "Add VPRS Point" : "Add Point")
+                .SetView(view)
+                .SetNegativeButton("Cancel", (sender, e) => { })
+                .SetPositiveButton("Save", (sender, e) =>
+                {
+                    string occupants = vprs ? text(Resource.Id.txtPoiOccupants) : "";
+                    short number;
+                    string refusal = !vprs && text(Resource.Id.txtPoiName).Trim().Length == 0 ? "Please enter a name for the point."
+                        : occupants.Length > 0 && !short.TryParse(occupants.Replace("+", ""), out number) ? "Occupants must be a number, e.g. 3 or 3+." : null;
+                    if (refusal != null)
+                    {
+                        Toast.MakeText(this, refusal, ToastLength.Long).Show();
+                        return;
+                    }
+                    POI poi = vprs
+                        ? new POI(PUB.locator.cur_location, occupants, text(Resource.Id.txtPoiContactName), text(Resource.Id.txtPoiAddress),
+                            text(Resource.Id.txtPoiPostCode), text(Resource.Id.txtPoiPhone), text(Resource.Id.txtPoiEmail), text(Resource.Id.txtPoiInformation),
+                            view.FindViewById<RadioButton>(Resource.Id.rbVPRSType2).Checked ? 2 : view.FindViewById<RadioButton>(Resource.Id.rbVPRSType3).Checked ? 3 : 1)
+                        : new POI(PUB.locator.cur_location, text(Resource.Id.txtPoiName), text(Resource.Id.txtPoiNote));
+                    PUB.Entities.Add(poi);
+                    PUB.MapView.Invalidate();
+                    if (PUB.Settings.VPRSSyncType == 1)
+                    {
+                        Task.Run(() =>
+                        {
+                            bool sent = PUB.CheckForInternetConnection() && (vprs ? VPRSService.PushVPRSFileToServer() : POI.PushPOIFileToServer());
+                            RunOnUiThread(() => Toast.MakeText(this, sent ? "Data Sent to Admin" : "The points could not be sent; Sync Now sends them later.", ToastLength.Long).Show());
+                        });
+                    }
+                })
+                .Show();
         }
     }
 }

@@ -42,6 +42,11 @@ namespace ZalreDor
             PUB.locator = new LocatorService(this);
             PUB.beacon = new BeaconService(this);
             PUB.vprs = new VPRSService(this);
+            // Timed VPRS sync (type 0) sends the points every chosen interval from the start.
+            if (PUB.Settings.VPRSSyncType == 0)
+            {
+                PUB.vprs.VPRSSyncTimer.Start();
+            }
             PUB.tracker = new TrackerService();
 
             PUB.Maps.Load(this);
