@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Text;
 using Android.App;
+using Android.Views;
+using Android.Widget;
 using ICSharpCode.SharpZipLib.Zip;
 using ZalreDor.Common;
 
@@ -61,6 +63,49 @@ namespace ZalreDor.Tests
         {
             Host.SetLocation(lat, lon);
             Host.RunUntilIdle();
+        }
+
+        public static View View(string spec)
+        {
+            return Host.FindView(spec) ?? throw new InvalidOperationException("no view " + spec);
+        }
+
+        /// <summary>Taps a view as the device does, then lets the app run until idle.</summary>
+        public static void Tap(string spec)
+        {
+            Tap(View(spec));
+        }
+
+        public static void Tap(View view)
+        {
+            Host.Tap(view);
+            Host.RunUntilIdle();
+        }
+
+        public static void Type(string spec, string text)
+        {
+            Host.Type(View(spec), text);
+        }
+
+        public static void Select(string spec, int position)
+        {
+            Host.Select(View(spec), position);
+            Host.RunUntilIdle();
+        }
+
+        public static string Text(string spec)
+        {
+            return ((TextView)View(spec)).Text;
+        }
+
+        /// <summary>The map screen's pixel at (100, y) of a 200 x 200 shot, as the device's shot saves it.</summary>
+        public static int ShotPixel(int y = 100)
+        {
+            string file = Path.Combine(Home, "shot.png");
+            if (!Host.Shot(file, 200, 200))
+                throw new InvalidOperationException("no map view to shoot");
+            using (var shot = new System.Drawing.Bitmap(file))
+                return shot.GetPixel(100, y).ToArgb();
         }
 
         public static void Reset()

@@ -9,7 +9,7 @@ using Android.App;
 using Android.Widget;
 using Xunit;
 using ZalreDor.Common;
-using Bitmap = System.Drawing.Bitmap;
+using static ZalreDor.Tests.AppHost;
 using Color = System.Drawing.Color;
 
 namespace ZalreDor.Tests
@@ -19,12 +19,6 @@ namespace ZalreDor.Tests
     {
         const double Lat = 53.8, Lon = -1.55;
         const string Download = "http://download.braririo.com";
-
-        static void Tap(string view)
-        {
-            Host.Tap(Host.FindView(view));
-            Host.RunUntilIdle();
-        }
 
         /// <summary>Opens the Explorer from the main screen's menu, on this tab.</summary>
         static void Explorer(string tab = "Maps")
@@ -38,11 +32,6 @@ namespace ZalreDor.Tests
         {
             Host.Back();
             Host.RunUntilIdle();
-        }
-
-        static string Text(string view)
-        {
-            return ((TextView)Host.FindView(view)).Text;
         }
 
         static List<string> Listed()
@@ -66,15 +55,6 @@ namespace ZalreDor.Tests
         {
             var c = new Point(Lon, Lat);
             AppHost.WriteMxsPackage(folder, name, "P-" + name, c.x - 1000, c.y - 1000, c.x + 1000, c.y + 1000, AppHost.Png(8, 8, colour));
-        }
-
-        /// <summary>The map screen's pixel at (100, y) of a 200 x 200 shot around the user's position.</summary>
-        static int ShotPixel(int y = 100)
-        {
-            string file = Path.Combine(AppHost.Home, "shot.png");
-            Assert.True(Host.Shot(file, 200, 200));
-            using (var shot = new Bitmap(file))
-                return shot.GetPixel(100, y).ToArgb();
         }
 
         /// <summary>Writes the device's sync file on the server: one (url path, file under the maps folder) pair an item.</summary>

@@ -3,7 +3,6 @@ using System.Linq;
 using Android.App;
 using Xunit;
 using ZalreDor.Common;
-using Bitmap = System.Drawing.Bitmap;
 using Color = System.Drawing.Color;
 
 namespace ZalreDor.Tests
@@ -12,14 +11,6 @@ namespace ZalreDor.Tests
     {
         // A 2 km square of British National Grid around this GPS position (near Leeds).
         const double Lat = 53.8, Lon = -1.55;
-
-        static Color CentreOfShot()
-        {
-            string file = Path.Combine(AppHost.Home, "shot.png");
-            Assert.True(Host.Shot(file, 200, 200));
-            using (var shot = new Bitmap(file))
-                return shot.GetPixel(100, 100);
-        }
 
         static void StartWithMap()
         {
@@ -40,7 +31,7 @@ namespace ZalreDor.Tests
             AppHost.Gps(Lat + 0.001, Lon);
 
             Assert.NotNull(PUB.locator.cur_location);
-            Assert.Equal(Color.Blue.ToArgb(), CentreOfShot().ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), AppHost.ShotPixel());
         }
 
         [Fact]
@@ -48,7 +39,7 @@ namespace ZalreDor.Tests
         {
             StartWithMap();
 
-            Assert.NotEqual(Color.Blue.ToArgb(), CentreOfShot().ToArgb());
+            Assert.NotEqual(Color.Blue.ToArgb(), AppHost.ShotPixel());
         }
 
         [Fact]

@@ -6,44 +6,13 @@ using Android.Views;
 using Android.Widget;
 using Xunit;
 using ZalreDor.Common;
+using static ZalreDor.Tests.AppHost;
 
 namespace ZalreDor.Tests
 {
     /// <summary>The menu screen's tabs, driven as the device drives them.</summary>
     public class MenuTests
     {
-        internal static View View(string spec)
-        {
-            return Host.FindView(spec) ?? throw new InvalidOperationException("no view " + spec);
-        }
-
-        internal static void Tap(string spec)
-        {
-            Tap(View(spec));
-        }
-
-        internal static void Tap(View view)
-        {
-            Host.Tap(view);
-            Host.RunUntilIdle();
-        }
-
-        internal static void Type(string spec, string text)
-        {
-            Host.Type(View(spec), text);
-        }
-
-        internal static void Select(string spec, int position)
-        {
-            Host.Select(View(spec), position);
-            Host.RunUntilIdle();
-        }
-
-        internal static string Text(string spec)
-        {
-            return ((TextView)View(spec)).Text;
-        }
-
         /// <summary>Runs the UI queue until the work started on a worker thread has shown its toast.</summary>
         static string Toast(string text)
         {

@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using Xunit;
 using ZalreDor.Common;
+using static ZalreDor.Tests.AppHost;
 using static ZalreDor.Tests.MenuTests;
 
 namespace ZalreDor.Tests
