@@ -1166,24 +1166,20 @@ namespace ZalreDor
                 int failedToCloud = 0;
                 int syncedToServer = 0;
 
-                // With no POIs, or with a VPRS incident whose sync type is not 1, nothing is
-                // pushed and success stays true, so the toast still appears. A failed push shows
-                // no message.
+                // With no POIs nothing is pushed and success stays true, so the toast still
+                // appears. A failed push shows no message.
                 if (PUB.Entities.GetPOIs().Count<POI>() > 0)
                 {
                     if (PUB.Settings.IncidentType == "VPRS")
                     {
-                        if (PUB.Settings.VPRSSyncType == 1) //Auto
+                        if (VPRSService.PushVPRSFileToServer())
                         {
-                            if (VPRSService.PushVPRSFileToServer())
-                            {
-                                succeededToCloud++;
-                            }
-                            else
-                            {
-                                success = false;
-                                failedToCloud++;
-                            }
+                            succeededToCloud++;
+                        }
+                        else
+                        {
+                            success = false;
+                            failedToCloud++;
                         }
                     }
                     else
@@ -1281,17 +1277,14 @@ namespace ZalreDor
                 {
                     if (PUB.Settings.IncidentType == "VPRS")
                     {
-                        if (PUB.Settings.VPRSSyncType == 1) //Auto
+                        if (VPRSService.PushVPRSFileToServer())
                         {
-                            if (VPRSService.PushVPRSFileToServer())
-                            {
-                                succeededToCloud++;
-                            }
-                            else
-                            {
-                                success = false;
-                                failedToCloud++;
-                            }
+                            succeededToCloud++;
+                        }
+                        else
+                        {
+                            success = false;
+                            failedToCloud++;
                         }
                     }
                     else

@@ -111,7 +111,7 @@ namespace ZalreDor.Tests
                 Activation.ActDeviceName = "phone";
                 try
                 {
-                    Assert.Equal(2, Pushed(server, "VPRS2").Descendants(G + "bap").Count());
+                    Assert.Equal(new[] { "Ann", "" }, Pushed(server, "VPRS2").Descendants(G + "contactName").Select(n => n.Value));
                 }
                 finally
                 {
@@ -119,6 +119,22 @@ namespace ZalreDor.Tests
                     PUB.vprs.TimerSecondsDefault = int.MaxValue;
                     PUB.vprs.VPRSSyncTimer.Stop();
                 }
+            }
+        }
+
+        [Fact]
+        public void SyncNowPushesTheVprsPointsWhenTheyAreSyncedManually()
+        {
+            using (var server = new TestServer())
+            {
+                StartAt(server, "VPRS", 2, "VPRS");
+                AddPoint("@txtPoiOccupants=2");
+                Assert.False(File.Exists(server.File("sarman/INC7/inbound_phone.gpx")));
+
+                MenuTests.OpenMenu();
+                Host.SelectTab("Points");
+                AppHost.Tap("Sync Now");
+                Pushed(server, "VPRS1");
             }
         }
     }

@@ -78,6 +78,45 @@ namespace ZalreDor.Tests
         }
 
         [Fact]
+        public void EveryEditInOneSessionReachesTheServer()
+        {
+            using (var server = TrackingServer(out _))
+            {
+                OpenDevicesTab(server);
+                foreach (string name in new[] { "A1", "A2", "A3", "A4" })
+                {
+                    OpenFromPopup("Edit");
+                    Type("@edit_deviceName", name);
+                    Host.Back();
+                    Host.RunUntilIdle();
+                    Assert.Equal(name, (string)XElement.Load(server.File("tracking/team.xml")).Element("Device").Element("TrackerName"));
+                }
+            }
+        }
+
+        [Fact]
+        public void AfterARestartOnlyRecordsInsideTheHistoryWindowAreRead()
+        {
+            long now;
+            using (var server = TrackingServer(out now))
+            {
+                string records = server.File("tracking/SPOT/S7.txt");
+                File.WriteAllLines(records, new[] { "id=5|time=" + (now - 30 * 3600) + "|lat=53.7|lon=-1.5|type=TRACK" }.Concat(File.ReadAllLines(records)));
+                OpenTrackerTab(server);
+                Type("@txtTrackerHistory", "48");
+                Tap("Save");
+                Tap("@btnTrackerStartStop");
+                Tap("@btnTrackerStartStop");
+                Assert.Equal(4, Alpha().history.points.Count);
+
+                PUB.Settings.TrackerHistory = 3;
+                PUB.SaveConfig();
+                AppHost.Restart();
+                Assert.Equal(3, Alpha().history.points.Count);
+            }
+        }
+
+        [Fact]
         public void MarkerColourAlsoSetsTheTrailAndLineColourOnlyTheTrail()
         {
             using (var server = TrackingServer(out _))

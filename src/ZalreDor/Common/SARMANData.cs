@@ -172,6 +172,7 @@ namespace ZalreDor.Common
                         Note = poi.note,
                         Timestamp = poi.timestamp,
                         Occupants = poi.occupants,
+                        ContactName = poi.contactName,
                         Address = poi.address,
                         PostCode = poi.postcode,
                         PhoneNumber = poi.phone,

@@ -113,9 +113,9 @@ namespace ZalreDor.Common
         }
         private static void GetHistoryForDeviceFromDB(Device d, DateTime from, DateTime to)
         {
-            int epoch_from = (int)(from.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            string text_from = string.Format("{0:s}", from);
 
-            IEnumerable<Schema.DeviceData> result = db.Query<Schema.DeviceData>("select * from DeviceData where DeviceID = ? and Timestamp >= ? and DeviceType = ? order by Timestamp asc", d.braririoID, epoch_from, d.type);
+            IEnumerable<Schema.DeviceData> result = db.Query<Schema.DeviceData>("select * from DeviceData where DeviceID = ? and Timestamp >= ? and DeviceType = ? order by Timestamp asc", d.braririoID, text_from, d.type);
             List<DeviceData> ddList = new List<DeviceData>();
             List<Point> historyData = new List<Point>();
             foreach (Schema.DeviceData item in result)
@@ -271,7 +271,7 @@ namespace ZalreDor.Common
 
             try
             {
-                HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+                using (HttpWebResponse response = request.GetResponse() as HttpWebResponse) { }
             }
             catch
             {
