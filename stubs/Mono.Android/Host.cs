@@ -124,6 +124,10 @@ namespace Android.App
             NetworkOn = true;
             StorageDirs.Clear();
             StorageDirs.Add(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("HOME") ?? "", "storage", "emulated", "0", "Android", "data", PackageName, "files"));
+            // A removable card, when the folder $HOME/storage/sdcard1 exists: the app's folder on it.
+            string card = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("HOME") ?? "", "storage", "sdcard1");
+            if (System.IO.Directory.Exists(card))
+                StorageDirs.Add(System.IO.Path.Combine(card, "Android", "data", PackageName, "files"));
         }
 
         internal static void Post(Action action, long delayMillis)

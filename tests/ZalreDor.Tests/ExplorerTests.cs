@@ -21,7 +21,7 @@ namespace ZalreDor.Tests
         const string Download = "http://download.braririo.com";
 
         /// <summary>Opens the Explorer from the main screen's menu, on this tab.</summary>
-        static void Explorer(string tab = "Maps")
+        internal static void Explorer(string tab = "Maps")
         {
             Host.ClickMenu("Explorer");
             Host.RunUntilIdle();
@@ -34,7 +34,7 @@ namespace ZalreDor.Tests
             Host.RunUntilIdle();
         }
 
-        static List<string> Listed()
+        internal static List<string> Listed()
         {
             var list = (LinearLayout)Host.FindView("@ExplorerItemsLinerLayout");
             return Enumerable.Range(0, list.ChildCount).Select(i => ((CheckBox)list.GetChildAt(i)).Text).ToList();
@@ -51,7 +51,7 @@ namespace ZalreDor.Tests
             }
         }
 
-        static void WriteMap(string folder, string name, Color colour)
+        internal static void WriteMap(string folder, string name, Color colour)
         {
             var c = new Point(Lon, Lat);
             AppHost.WriteMxsPackage(folder, name, "P-" + name, c.x - 1000, c.y - 1000, c.x + 1000, c.y + 1000, AppHost.Png(8, 8, colour));

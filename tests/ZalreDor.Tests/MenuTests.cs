@@ -104,11 +104,11 @@ namespace ZalreDor.Tests
         }
 
         [Fact]
-        public void NewDriveIsOfferedOnASecondStoragePlaceAndTheAppRestartsThere()
+        public void NewDriveIsOfferedOnARemovableCardAndTheAppRestartsThere()
         {
-            AppHost.Start();
-            string card = Path.Combine(AppHost.Home, "card");
-            Host.StorageDirs.Add(card);
+            AppHost.Start(() => Directory.CreateDirectory(Path.Combine(AppHost.Home, "storage", "sdcard1")));
+            string card = Host.StorageDirs[1];
+            ExplorerTests.WriteMap(card + "/Maps", "carded", System.Drawing.Color.Blue);
             OpenMenu();
             Assert.Equal("Maps and data are kept on " + PUB.Settings.Folder, Text("@txtDriveInfo"));
 
@@ -119,8 +119,9 @@ namespace ZalreDor.Tests
 
             Assert.IsType<MainActivity>(Host.Current);
             Assert.Single(Host.Stack);
-            Assert.Equal(card, PUB.Settings.Folder);
-            Assert.True(Directory.Exists(card + "/Maps"));
+            Assert.Equal(card + "/UserData", Config.Load(PUB.ConfigFile).UserDataFolder);
+            ExplorerTests.Explorer();
+            Assert.Equal(new[] { "carded" }, ExplorerTests.Listed());
         }
 
         [Fact]
