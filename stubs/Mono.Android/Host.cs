@@ -123,9 +123,10 @@ namespace Android.App
             BatteryLevel = 100;
             NetworkOn = true;
             StorageDirs.Clear();
-            StorageDirs.Add(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("HOME") ?? "", "storage", "emulated", "0", "Android", "data", PackageName, "files"));
+            string home = System.Environment.GetEnvironmentVariable("HOME") ?? "";
+            StorageDirs.Add(System.IO.Path.Combine(home, "storage", "emulated", "0", "Android", "data", PackageName, "files"));
             // A removable card, when the folder $HOME/storage/sdcard1 exists: the app's folder on it.
-            string card = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("HOME") ?? "", "storage", "sdcard1");
+            string card = System.IO.Path.Combine(home, "storage", "sdcard1");
             if (System.IO.Directory.Exists(card))
                 StorageDirs.Add(System.IO.Path.Combine(card, "Android", "data", PackageName, "files"));
         }
