@@ -196,17 +196,23 @@ public class Stream : CkObject
       }
 
 
-    // Set callback functions.
+    // Set callback functions. Each delegate is kept here, so that it lives as long as this object.
+    private AbortCheck m_abortCheck;
+    private PercentDone m_percentDone;
+    private ProgressInfo m_progressInfo;
     public void setAbortCheckCb(AbortCheck callbackObj)
       {
+      m_abortCheck = callbackObj;
       CkStreamU_setFnAbortCheckW(m_pObj, callbackObj);     
       }
     public void setPercentDoneCb(PercentDone callbackObj)
       {
+      m_percentDone = callbackObj;
       CkStreamU_setFnPercentDoneW(m_pObj, callbackObj);     
       }
     public void setProgressInfoCb(ProgressInfo callbackObj)
       {
+      m_progressInfo = callbackObj;
       CkStreamU_setFnProgressInfoW(m_pObj, callbackObj);     
       }
 

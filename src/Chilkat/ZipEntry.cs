@@ -137,27 +137,34 @@ public class ZipEntry : Chilkat.CkObject
     [DllImport("chilkatXam-9_5_0", CharSet=System.Runtime.InteropServices.CharSet.Unicode)]
     private static extern  void CkZipEntryU_setFnTaskIdCompletedW(System.IntPtr pObj, Chilkat.ZipEntry.TaskIdCompleted delegateFn);
     /// <summary>
-    /// Only a delegate is passed to native code, and this class keeps no managed reference to it.
-    /// The caller must hold the delegate alive for as long as native code may call it, or the
-    /// garbage collector can collect it while a callback is still pending.
+    /// Only a delegate is passed to native code; this class keeps a reference to it, so that the
+    /// garbage collector cannot collect it while this object lives.
     /// </summary>
     public void setAbortCheckCb(Chilkat.ZipEntry.AbortCheck callbackObj)
     {
+        m_abortCheck = callbackObj;
         CkZipEntryU_setFnAbortCheckW(m_pObj, callbackObj);
     }
+    private Chilkat.ZipEntry.AbortCheck m_abortCheck;
+    private Chilkat.ZipEntry.PercentDone m_percentDone;
+    private Chilkat.ZipEntry.ProgressInfo m_progressInfo;
+    private Chilkat.ZipEntry.TaskIdCompleted m_taskIdCompleted;
 
     public void setPercentDoneCb(Chilkat.ZipEntry.PercentDone callbackObj)
     {
+        m_percentDone = callbackObj;
         CkZipEntryU_setFnPercentDoneW(m_pObj, callbackObj);
     }
 
     public void setProgressInfoCb(Chilkat.ZipEntry.ProgressInfo callbackObj)
     {
+        m_progressInfo = callbackObj;
         CkZipEntryU_setFnProgressInfoW(m_pObj, callbackObj);
     }
 
     public void setTaskIdCompletedCb(Chilkat.ZipEntry.TaskIdCompleted callbackObj)
     {
+        m_taskIdCompleted = callbackObj;
         CkZipEntryU_setFnTaskIdCompletedW(m_pObj, callbackObj);
     }
 
