@@ -105,6 +105,11 @@ namespace ZalreDor.Tests
 
             var left = BeaconData.LoadRecordsFromDatabase().Cast<ZalreDor.Common.BeaconRecord>().Single();
             Assert.Equal(backlog[1].timestamp, left.timestamp);
+
+            // a new record saves itself, time-stamped in Unix seconds
+            var record = new ZalreDor.Common.BeaconRecord(report(3), "TRACK", "", "100", "0", "5", "80");
+            Assert.True(long.Parse(record.timestamp) > 1700000000);
+            Assert.Equal(2, BeaconData.LoadRecordsFromDatabase().Count);
         }
     }
 }

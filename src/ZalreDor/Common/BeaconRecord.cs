@@ -20,8 +20,8 @@ namespace ZalreDor.Common
 
         public BeaconRecord(Point p, string msgType, string msgContent, string alt, string spd, string acc, string batt)
         {
-            // The "0" format yields the time as digits only.
-            timestamp = DateTime.UtcNow.ToString("0");
+            // Unix time in whole seconds, as digits only.
+            timestamp = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds.ToString("0");
             this.msgType = msgType;
             this.msgContent = msgContent;
             this.altitude = alt;

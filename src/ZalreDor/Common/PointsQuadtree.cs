@@ -148,8 +148,9 @@ namespace ZalreDor.Common
                 Log.Write("BeaconRecord database stored in " + DBpath);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log.Write("TraceR: could not open or create the backlog database", ex);
             }
         }
 
@@ -185,11 +186,11 @@ namespace ZalreDor.Common
         {
             foreach (Entity point in records)
             {
-                // Only entities whose exact runtime type is Point are stored. Subclasses of Point
-                // and other entity types are skipped without notice.
-                if (point.GetType() == typeof(Point))
+                // Points and beacon records (by their point) are stored. Subclasses of Point and
+                // other entity types are skipped without notice.
+                Point tpoint = point.GetType() == typeof(Point) ? (Point)point : (point as BeaconRecord)?.point;
+                if (tpoint != null)
                 {
-                    Point tpoint = (Point)(object)point;
                     Schema.BeaconRecord newrecord = new Schema.BeaconRecord
                     {
                         Lat = tpoint.lat,

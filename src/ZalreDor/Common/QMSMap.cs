@@ -263,8 +263,8 @@ namespace ZalreDor.Common
                     // it stays at zero.
                     try
                     {
-                        MapTiles.TileSizeX = Convert.ToDouble(itr.Current.GetAttribute("TileSizeX", ""));
-                        MapTiles.TileSizeY = Convert.ToDouble(itr.Current.GetAttribute("TileSizeY", ""));
+                        MapTiles.TileSizeX = Convert.ToDouble(itr.Current.GetAttribute("TileSizeX", ""), System.Globalization.CultureInfo.InvariantCulture);
+                        MapTiles.TileSizeY = Convert.ToDouble(itr.Current.GetAttribute("TileSizeY", ""), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch { }
 
@@ -298,17 +298,17 @@ namespace ZalreDor.Common
 
                                 // Xc and Yc are required. A missing or non-numeric value throws
                                 // here and the whole load returns false.
-                                mapTilesInfo.Xc = Convert.ToDouble(itr2.Current.GetAttribute("Xc", ""));
-                                mapTilesInfo.Yc = Convert.ToDouble(itr2.Current.GetAttribute("Yc", ""));
+                                mapTilesInfo.Xc = Convert.ToDouble(itr2.Current.GetAttribute("Xc", ""), System.Globalization.CultureInfo.InvariantCulture);
+                                mapTilesInfo.Yc = Convert.ToDouble(itr2.Current.GetAttribute("Yc", ""), System.Globalization.CultureInfo.InvariantCulture);
                                 // The corner bounds are optional. A parse failure leaves that
                                 // corner and every later one at zero, while earlier corners keep
                                 // their values.
                                 try
                                 {
-                                    mapTilesInfo.X1 = Convert.ToDouble(itr2.Current.GetAttribute("X1", ""));
-                                    mapTilesInfo.Y1 = Convert.ToDouble(itr2.Current.GetAttribute("Y1", ""));
-                                    mapTilesInfo.X2 = Convert.ToDouble(itr2.Current.GetAttribute("X2", ""));
-                                    mapTilesInfo.Y2 = Convert.ToDouble(itr2.Current.GetAttribute("Y2", ""));
+                                    mapTilesInfo.X1 = Convert.ToDouble(itr2.Current.GetAttribute("X1", ""), System.Globalization.CultureInfo.InvariantCulture);
+                                    mapTilesInfo.Y1 = Convert.ToDouble(itr2.Current.GetAttribute("Y1", ""), System.Globalization.CultureInfo.InvariantCulture);
+                                    mapTilesInfo.X2 = Convert.ToDouble(itr2.Current.GetAttribute("X2", ""), System.Globalization.CultureInfo.InvariantCulture);
+                                    mapTilesInfo.Y2 = Convert.ToDouble(itr2.Current.GetAttribute("Y2", ""), System.Globalization.CultureInfo.InvariantCulture);
 
                                 }
                                 catch { }
@@ -364,6 +364,7 @@ namespace ZalreDor.Common
             deleteFile(this.MxpData.MxmFile); list.Add(Path.GetFileName(this.MxpData.MxmFile));
             deleteFile(this.MxpData.MxtFile); list.Add(Path.GetFileName(this.MxpData.MxtFile));
             String s = this.MxpData.MxmFile.Replace(".qm", ".qmp");
+            msPointers?.Dispose();
             deleteFile(s); list.Add(Path.GetFileName(s));
             mc.Remove(this);
         }

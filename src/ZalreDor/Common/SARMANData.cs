@@ -116,7 +116,7 @@ namespace ZalreDor.Common
             }
             catch (Exception ex)
             {
-                string test = ex.Message;
+                Log.Write("SARMAN: could not open or create the points database", ex);
             }
         }
 
@@ -137,7 +137,7 @@ namespace ZalreDor.Common
             }
             catch (Exception ex)
             {
-                string test = ex.Message;
+                Log.Write("SARMAN: could not load the points from the database", ex);
             }
 
             return entities;
@@ -198,8 +198,9 @@ namespace ZalreDor.Common
                 var dt = Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd HH:mm:ss");
                 db.Execute("UPDATE Incidents set Status='Closed', Closed=?, Reason_Closed=?  where [token]=?", dt, "Incident Closed by" + PUB.Settings.VPRSUser, PUB.Settings.SARMANToken ?? "");
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Write("SARMAN: could not close the incident", ex);
             }
         }
 
@@ -251,7 +252,7 @@ namespace ZalreDor.Common
             {
                 try
                 {
-                    var name = conn.ExecuteScalar<string>("select name from PointsOfInterest where name like 'VPRS%' order by cast(name as integer), id desc limit 1");
+                    var name = conn.ExecuteScalar<string>("select name from PointsOfInterest where name like 'VPRS%' order by cast(substr(name, 5) as integer) desc, id desc limit 1");
                     // Strips the prefix and adds one, so "VPRS7" becomes "VPRS8"; no row or an
                     // unparsable name falls back to "VPRS1".
                     var val = Convert.ToInt32(name.Replace("VPRS", "")) + 1;

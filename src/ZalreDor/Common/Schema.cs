@@ -12,8 +12,7 @@ namespace ZalreDor.Common
     {
         public Schema()
         {
-            // The CreateTableAsync calls are not awaited, so the tables may not exist yet when the
-            // constructor returns.
+            // Each CreateTableAsync is waited for, so the tables exist when the constructor returns.
             CreateTrackerDB();
             CreateSARMANDB();
         }
@@ -26,15 +25,15 @@ namespace ZalreDor.Common
             Console.WriteLine(Path.Combine(sqlitePath, "tracker.db"));
             // CreateTableAsync creates a missing table and adds missing columns to an existing
             // one. It never drops or renames columns.
-            db.CreateTableAsync<Devices>();
-            db.CreateTableAsync<DeviceData>();
+            db.CreateTableAsync<Devices>().Wait();
+            db.CreateTableAsync<DeviceData>().Wait();
         }
         private void CreateSARMANDB()
         {
             var sqlitePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             var db = new SQLiteAsyncConnection(Path.Combine(sqlitePath, "sarman.db"), true);
-            db.CreateTableAsync<PointsOfInterest>();
-            db.CreateTableAsync<Incidents>();
+            db.CreateTableAsync<PointsOfInterest>().Wait();
+            db.CreateTableAsync<Incidents>().Wait();
         }
         /// <summary>
         /// ID is the local auto-increment key and is separate from the DeviceID string.

@@ -45,7 +45,7 @@ namespace ZalreDor.Common
             }
             catch(Exception e)
             {
-                String m = e.Message;
+                Log.Write("Tracker: could not open or create the tracker database", e);
             }
         }
         EntityCollection Entities;
@@ -107,7 +107,7 @@ namespace ZalreDor.Common
             }
             catch (Exception e)
             {
-                String m = e.Message;
+                Log.Write("Tracker: could not load the devices from the database", e);
             }
             return tes;
         }
@@ -233,8 +233,8 @@ namespace ZalreDor.Common
                 object[] args = {
                                 "braririo_id="+ d.braririoID,
                                 "customer_id="+ Convert.ToString(d.customerID),
-                                "group="+ d.category,
-                                "name="+ d.name,
+                                "group="+ Uri.EscapeDataString(d.category),
+                                "name="+ Uri.EscapeDataString(d.name),
                                 "trailwidth="+ Convert.ToString(d.trailWidth),
                                 "trailtype="+ d.trailLineType,
                                 "trailcolour="+ d.trailColour.Replace("#", "%23"),
@@ -249,8 +249,8 @@ namespace ZalreDor.Common
                 object[] args = {
                                 "deviceid="+ d.braririoID,
                                 "customer_id="+ Convert.ToString(d.customerID),
-                                "group="+ d.category,
-                                "name="+ d.name,
+                                "group="+ Uri.EscapeDataString(d.category),
+                                "name="+ Uri.EscapeDataString(d.name),
                                 "trailwidth="+ Convert.ToString(d.trailWidth),
                                 "trailtype="+ d.trailLineType,
                                 "trailcolour="+ d.trailColour.Replace("#", "%23"),
@@ -273,9 +273,9 @@ namespace ZalreDor.Common
             {
                 using (HttpWebResponse response = request.GetResponse() as HttpWebResponse) { }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Log.Write("Tracker: could not save the device " + d.name + " to the server", ex);
             }
         }
 
@@ -434,6 +434,7 @@ namespace ZalreDor.Common
                             break;
                         case "TRAILOPACITY":
                             d.trailOpacity = Convert.ToInt32(node.InnerXml);
+                            txtOpacity = Convert.ToString(d.trailOpacity);
                             break;
                         case "DEVICESERVERID":
                             d.braririoID = node.InnerXml;
@@ -544,6 +545,7 @@ namespace ZalreDor.Common
             }
             catch (Exception x)
             {
+                Log.Write("Tracker: a device from the server could not be read", x);
                 return null;
             }
         }
@@ -579,10 +581,10 @@ namespace ZalreDor.Common
                             switch (pairs[0])
                             {
                                 case "latitude":
-                                    lat = Convert.ToDouble(pairs[1]);
+                                    lat = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                     break;
                                 case "longitude":
-                                    lon = Convert.ToDouble(pairs[1]);
+                                    lon = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                     break;
                             }
                         }
@@ -691,10 +693,10 @@ namespace ZalreDor.Common
                                             timeInGMTSecond = new DateTime(1970, 1, 1).AddSeconds(Convert.ToInt32(pairs[1]));
                                             break;
                                         case "latitude":
-                                            latitude = Convert.ToDouble(pairs[1]);
+                                            latitude = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "longitude":
-                                            longitude = Convert.ToDouble(pairs[1]);
+                                            longitude = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "batteryState":
                                             batteryState = pairs[1].TrimEnd(new char[] {'\r','\n'});
@@ -848,19 +850,19 @@ namespace ZalreDor.Common
                                             timeInGMTSecond = new DateTime(1970, 1, 1).AddSeconds(Convert.ToInt32(pairs[1]));
                                             break;
                                         case "LAT":
-                                            latitude = Convert.ToDouble(pairs[1]);
+                                            latitude = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "LON":
-                                            longitude = Convert.ToDouble(pairs[1]);
+                                            longitude = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "ALT":
-                                            altitude = Convert.ToDouble(pairs[1]);
+                                            altitude = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "SPEED":
-                                            speed = Convert.ToDouble(pairs[1]);
+                                            speed = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "COURSE":
-                                            course = Convert.ToDouble(pairs[1]);
+                                            course = Convert.ToDouble(pairs[1], System.Globalization.CultureInfo.InvariantCulture);
                                             break;
                                         case "BATTERY":
                                             batteryState = pairs[1].TrimEnd(new char[] { '\r', '\n' });

@@ -211,11 +211,11 @@ namespace ZalreDor.Common
                             {
                                 if (rangeNode.Name == "ZoomMin")
                                 {
-                                    zoomMin = Convert.ToDouble(rangeNode.InnerText);
+                                    zoomMin = Convert.ToDouble(rangeNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 else if (rangeNode.Name == "ZoomMax")
                                 {
-                                    zoomMax = Convert.ToDouble(rangeNode.InnerText);
+                                    zoomMax = Convert.ToDouble(rangeNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                             }
                             break;
@@ -225,6 +225,7 @@ namespace ZalreDor.Common
             }
             catch (Exception ex)
             {
+                Log.Write("Could not read the map package " + mxpFile, ex);
                 return null;
             }
         }
@@ -378,6 +379,7 @@ namespace ZalreDor.Common
             }
             catch (Exception ex)
             {
+                Log.Write("Could not read the map tiles of " + mxmFile, ex);
                 return null;
             }
         }
@@ -585,8 +587,8 @@ namespace ZalreDor.Common
                     if (p.incidenttype == 0)
                     {
                         XmlElement poiElem = doc.CreateElement("poi");
-                        poiElem.SetAttribute("lat", p.point.lat.ToString());
-                        poiElem.SetAttribute("lon", p.point.lon.ToString());
+                        poiElem.SetAttribute("lat", p.point.lat.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        poiElem.SetAttribute("lon", p.point.lon.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                         XmlElement timeElem = doc.CreateElement("time");
                         timeElem.InnerText = Convert.ToDateTime(p.timestamp).ToString("yyyy-MM-ddTHH:mm:ss");
