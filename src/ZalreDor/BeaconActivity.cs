@@ -548,11 +548,15 @@ namespace ZalreDor
                     alert.SetView(userInput);
 
                     // Unlike the other reports, this dialog opens without checking the beacon
-                    // settings or location first.
+                    // settings or location first; the location is checked when Ok is pressed.
                     alert.SetPositiveButton("Ok", (see, ess) =>
                     {
                         // Run if an okay button pressed on the about screen
-                        if (userInput.Text != string.Empty)
+                        if (PUB.locator == null || PUB.locator.cur_location == null)
+                        {
+                            Toast.MakeText(this, "Unable to send Custom Message, check your GPS settings. You may be inside a building.", ToastLength.Short).Show();
+                        }
+                        else if (userInput.Text != string.Empty)
                         {
                             // Work out battery level
                             IntentFilter ifilter = new IntentFilter(Intent.ActionBatteryChanged);

@@ -50,8 +50,13 @@ namespace ZalreDor
             }
 
             var txview = PUB.BeaconStatus;
-            txview.Text = "TraceR: Running (" + TimerSeconds.ToString() + "s)";
-            txview.SetTextColor(Color.LightGreen);
+            string status = "TraceR: Running (" + TimerSeconds.ToString() + "s)";
+            // The timer runs on a worker thread: the status view is changed on the UI thread.
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                txview.Text = status;
+                txview.SetTextColor(Color.LightGreen);
+            });
 
             PUB.MapView.PostInvalidate();
 
@@ -202,13 +207,13 @@ namespace ZalreDor
             string sReqUrl = string.Format(sFmt,
                 "device=" + PUB.Settings.BeaconDeviceID,
                 "pin=" + PUB.Settings.BeaconPin,                    // pin
-                "lat=" + pt.lat.ToString(),
-                "lng=" + pt.lon.ToString(),
-                "acc=" + pt.accuracy.ToString(),
+                "lat=" + pt.lat.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                "lng=" + pt.lon.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                "acc=" + pt.accuracy.ToString(System.Globalization.CultureInfo.InvariantCulture),
                 "time=" + pt.epoch.ToString("0"),
                 "batt=" + pt.battery,
-                "alt=" + pt.altitude.ToString(),
-                "speed=" + pt.speed.ToString(),
+                "alt=" + pt.altitude.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                "speed=" + pt.speed.ToString(System.Globalization.CultureInfo.InvariantCulture),
                 "msg=" + pt.msgContent,
                 "type=" + pt.msgType,
                 "mode=" + mode,
@@ -246,8 +251,9 @@ namespace ZalreDor
                     }
                     else
                     {
-                        // save to backlog
-                        BeaconData.SaveRecordToBacklog(pt);
+                        // save to backlog, unless this is a backlog retry
+                        if (!retrying)
+                            BeaconData.SaveRecordToBacklog(pt);
 
                         // clear the response stream to release connection
                         response.Close();

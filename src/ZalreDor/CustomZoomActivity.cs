@@ -29,8 +29,8 @@ namespace ZalreDor
 					foreach (XmlNode xmlNode in xmlNodeList)
 					{
 						string key = ((XmlNode)xmlNode.Attributes["Key"]).Value;
-						double zoomMin = Convert.ToDouble(((XmlNode)xmlNode.Attributes["ZoomMin"]).Value);
-						double zoomMax = Convert.ToDouble(((XmlNode)xmlNode.Attributes["ZoomMax"]).Value);
+						double zoomMin = Convert.ToDouble(((XmlNode)xmlNode.Attributes["ZoomMin"]).Value, System.Globalization.CultureInfo.InvariantCulture);
+						double zoomMax = Convert.ToDouble(((XmlNode)xmlNode.Attributes["ZoomMax"]).Value, System.Globalization.CultureInfo.InvariantCulture);
 
 						Add(new CustomZoom(key, zoomMin, zoomMax));
 					}

@@ -158,9 +158,9 @@ namespace ZalreDor
                     string name = poi.name;
 
                     // Occupants such as "3+" are shown as "name (3+)". The count is added only
-                    // when the number left after removing '+' is above zero, so "0" or "0+" leaves
-                    // the plain name.
-                    if (poi.occupants != null && poi.occupants != "" && Convert.ToInt16(poi.occupants.Replace("+", "")) > 0)
+                    // when the number left after removing '+' is above zero, so "0", "0+" or text
+                    // that is not a number leaves the plain name.
+                    if (poi.occupants != null && poi.occupants != "" && short.TryParse(poi.occupants.Replace("+", ""), out short occupants) && occupants > 0)
                         name = name + " (" + poi.occupants + ")";
 
                     DrawLabel(name, poi.point.x + 5, poi.point.y + 5, 0, camera, canvas);
@@ -327,10 +327,10 @@ namespace ZalreDor
                 {
                     Paint p = (Paint)lp;
                         p.SetStyle(Paint.Style.Stroke);
-                        // The trail width is 3 px per trailWidth unit, without the "line"
-                        // dimension scaling the other overload uses. A trailWidth of 2 gives 6 px.
-                        // Because the paint is attached, this width stays on it.
-                        p.StrokeWidth = 3f * d.trailWidth;
+                        // Without a width of the route's own, the trail width is 3 px per
+                        // trailWidth unit, without the "line" dimension scaling the other overload
+                        // uses. A trailWidth of 2 gives 6 px.
+                        if (route.GetData(Common.Entity.DataNames.linewidth) == null) p.StrokeWidth = 3f * d.trailWidth;
                         p.StrokeJoin = Paint.Join.Round;
                         canvas.DrawPath(path, (Paint)lp);
 

@@ -246,7 +246,7 @@ namespace ZalreDor
             .SetDialogType(ColorPickerDialog.DialogType.Preset)
             .SetAllowPresets(false)
             .SetDialogId(LINE_DIALOG_ID)
-            .SetColor(Android.Graphics.Color.ParseColor(edit_device.iconColour))
+            .SetColor(Android.Graphics.Color.ParseColor(edit_device.trailColour))
             .SetShowAlphaSlider(false)
             .Show(this);
         }

@@ -249,9 +249,9 @@ namespace ZalreDor
 
                         foreach (Route route in PUB.Entities.GetRoutes())
                         {
-                            // Every route whose filename contains "track_" anywhere
-                            // (case-sensitive) is uploaded, not just the listed ones.
-                            if (route.filename.Contains("track_"))
+                            // Every track log, as counted above, is uploaded, not just the
+                            // listed ones.
+                            if (route.filename.ToLower().StartsWith("track_"))
                             {
                                 if (LocatorService.PushRouteToServer(route))
                                 {

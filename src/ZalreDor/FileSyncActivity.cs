@@ -273,6 +273,7 @@ namespace ZalreDor
                 PUB.SetFileSyncFlag(false);
                 SetSyncDoneState();
             });
+            t.ContinueWith(done => wc.Dispose());
             t.Start();
         }
 
@@ -380,7 +381,7 @@ namespace ZalreDor
             {
                 FileSyncProgressFileProgress.Progress = current;
                 FileSyncProgressFileProgress.Max = max;
-                FileSyncTextFileProgress.Text = ((int)(((double)current / (double)max) * 100)).ToString("N0") + "%";
+                FileSyncTextFileProgress.Text = (max == 0 ? 100 : (int)(((double)current / (double)max) * 100)).ToString("N0") + "%";
             });
         }
 
@@ -389,7 +390,7 @@ namespace ZalreDor
             RunOnUiThread(() =>
             {
                 FileSyncProgressFileProgress.Progress = current;
-                FileSyncTextFileProgress.Text = ((int)(((double)current / FileSyncProgressFileProgress.Max) * 100)).ToString("N0") + "%";
+                FileSyncTextFileProgress.Text = (FileSyncProgressFileProgress.Max == 0 ? 100 : (int)(((double)current / FileSyncProgressFileProgress.Max) * 100)).ToString("N0") + "%";
             });
         }
 

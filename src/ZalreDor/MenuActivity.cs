@@ -54,6 +54,10 @@ namespace ZalreDor
         EditText txtTrackerInterval;
         ProgressBar pbLoading;
         /// <summary>
+        /// Held while tracking runs, across menu screens.
+        /// </summary>
+        static PowerManager.WakeLock trackerWakeLock;
+        /// <summary>
         /// Set in SetupDevices and used by the row checkbox handlers to save a device.
         /// </summary>
         TrackerData TrackerData;
@@ -119,13 +123,13 @@ namespace ZalreDor
             // Check if we need to automatically show the devices
             string selectedTab = Intent.GetStringExtra("SelectedTab");
 
-            if (selectedTab == "DevicesView")
+            if (selectedTab == "DevicesView" && Activation.IsTrackerUser())
             {
                 CurrentState = MenuState.DevicesView;
                 // Tabs are indexed in the order they were added above: Settings, then TraceR,
-                // Tracker and Devices when enabled, then Points and About. Index 3 is Devices only
-                // when both the TraceR and Tracker tabs were added.
-                ActionBar.SetSelectedNavigationItem(3);
+                // Tracker and Devices when enabled, then Points and About. Devices is index 3
+                // after the TraceR tab, else 2.
+                ActionBar.SetSelectedNavigationItem(Activation.IsBeaconUser() ? 3 : 2);
                 SetupDevices();
             }
         }
@@ -287,10 +291,10 @@ namespace ZalreDor
             };
 
             // Set selected minutes
-            if (PUB.Settings.VPRSSyncMinutes > 0)
+            if (PUB.Settings.VPRSSyncMinutes >= 0)
             {
-                // This second selection replaces the one above. A positive stored value is used as
-                // the position as it stands, and a stored 0 selects position 1 in the else branch.
+                // This second selection replaces the one above. A stored position is used as it
+                // stands, and a negative one selects position 1 in the else branch.
                 spinner.SetSelection(PUB.Settings.VPRSSyncMinutes);
             }
             else
@@ -354,6 +358,7 @@ namespace ZalreDor
                         var db = new SQLite.SQLiteConnection(System.IO.Path.Combine(folder, "records.db"), true);
 
                         db.Execute("Delete from BeaconRecord");
+                        db.Close();
                         // The rows are deleted, the database is dropped, and the tables are
                         // recreated so later beacon writes find them.
                         BeaconData.DeleteDB();
@@ -428,10 +433,11 @@ namespace ZalreDor
                         // Stop sleep
                         PowerManager pm = (PowerManager)PUB.BaseContext.GetSystemService(Context.PowerService);
                         // ScreenDim keeps the screen on at low brightness while the lock is held.
-                        PowerManager.WakeLock wl = pm.NewWakeLock(WakeLockFlags.ScreenDim, "ACTWAKELOCK");
+                        // One lock for the tracking: start acquires it, stop releases the same lock.
+                        PowerManager.WakeLock wl = trackerWakeLock ?? (trackerWakeLock = pm.NewWakeLock(WakeLockFlags.ScreenDim, "ACTWAKELOCK"));
 
                         RunOnUiThread(() => {
-                            wl.Acquire();
+                            if (!wl.IsHeld) wl.Acquire();
                         });
 
                         if (PUB.tracker.IsTracking == false)
@@ -440,14 +446,14 @@ namespace ZalreDor
                             {
                                 PUB.Settings.TrackerUsername = txtTrackerUsername.Text;
                                 PUB.Settings.TrackerPassword = txtTrackerPassword.Text;
-                                // Convert.ToInt32 throws FormatException on empty or non-numeric
-                                // text. A history of 0 is raised to 1 hour.
-                                PUB.Settings.TrackerHistory = Convert.ToInt32(txtTrackerHistory.Text);
+                                // Empty or non-numeric text keeps the setting as it was. A history
+                                // of 0 is raised to 1 hour.
+                                PUB.Settings.TrackerHistory = int.TryParse(txtTrackerHistory.Text, out int history) ? history : PUB.Settings.TrackerHistory;
                                 if (PUB.Settings.TrackerHistory == 0)
                                 {
                                     PUB.Settings.TrackerHistory = 1;
                                 }
-                                PUB.Settings.TrackerTimerInterval = Convert.ToInt32(txtTrackerInterval.Text);
+                                PUB.Settings.TrackerTimerInterval = int.TryParse(txtTrackerInterval.Text, out int interval) ? interval : PUB.Settings.TrackerTimerInterval;
 
                                 PUB.SaveConfig();
                             });
@@ -588,10 +594,9 @@ namespace ZalreDor
             {
                 Task saving = new Task(() =>
                 {
-                    // History must parse to an integer from 1 to 200 hours. Non-numeric text makes
-                    // Convert.ToInt32 throw inside the task, and nothing here observes that
-                    // exception. The interval is not range-checked.
-                    if (txtTrackerHistory.Text.Length > 0 && Convert.ToInt32(txtTrackerHistory.Text) > 0 && Convert.ToInt32(txtTrackerHistory.Text) <= 200)
+                    // History must parse to an integer from 1 to 200 hours. The interval is not
+                    // range-checked; non-numeric interval text keeps the setting as it was.
+                    if (int.TryParse(txtTrackerHistory.Text, out int history) && history > 0 && history <= 200)
                     {
                         RunOnUiThread(() =>
                         {
@@ -602,7 +607,7 @@ namespace ZalreDor
                             {
                                 PUB.Settings.TrackerHistory = 1;
                             }
-                            PUB.Settings.TrackerTimerInterval = Convert.ToInt32(txtTrackerInterval.Text);
+                            PUB.Settings.TrackerTimerInterval = int.TryParse(txtTrackerInterval.Text, out int interval) ? interval : PUB.Settings.TrackerTimerInterval;
 
                             PUB.SaveConfig();
                         });
@@ -644,6 +649,7 @@ namespace ZalreDor
 
                             db.Execute("Delete from Devices");
                             db.Execute("Delete from DeviceData");
+                            db.Close();
                             PUB.TrackerEntities.Clear();
                         });
 
@@ -679,7 +685,8 @@ namespace ZalreDor
             {
                 TextView txtVersion = FindViewById<TextView>(Resource.Id.txtVersion);
                 // Flag 0 asks for the basic package info, which includes VersionName.
-                txtVersion.Text = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo(Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionName;
+                string version = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo(Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionName;
+                RunOnUiThread(() => { txtVersion.Text = version; });
             });
 
             running.Start();
@@ -1075,9 +1082,8 @@ namespace ZalreDor
             if (PUB.beacon.IsBeaconRunning == false)
             {
                 EditText txtInterval = FindViewById<EditText>(Resource.Id.txtInterval);
-                // The interval must be a whole number of minutes above 0. Non-numeric text makes
-                // Convert.ToInt32 throw.
-                if (txtInterval.Text.Length > 0 && Convert.ToInt32(txtInterval.Text) > 0)
+                // The interval must be a whole number of minutes above 0.
+                if (int.TryParse(txtInterval.Text, out int interval) && interval > 0)
                 {
                     EditText txtDeviceId = FindViewById<EditText>(Resource.Id.txtDeviceId);
                     PUB.Settings.BeaconDeviceID = txtDeviceId.Text;
@@ -1245,6 +1251,7 @@ namespace ZalreDor
                                 // Closed gets DateTime.Now as text in the current culture's
                                 // format.
                                 dbSARMAN.Execute("UPDATE Incidents set Status='Closed', Closed=?, Reason_Closed='Incident Closed by user' where token=?", DateTime.Now.ToString(), PUB.Settings.SARMANToken);
+                                dbSARMAN.Close();
 
                                 PUB.TrackerEntities.Clear();
                             });

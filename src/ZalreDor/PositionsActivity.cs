@@ -78,7 +78,7 @@ namespace ZalreDor
                     {
                         TableRow tr = new TableRow(this);
                         tr.LayoutParameters = rowParams;
-                        tr.Tag = "p.ID";
+                        tr.Tag = p.recordid.ToString();
                         // The count starts at 1, so the first data row is unshaded and every
                         // second row after it is shaded.
                         if (iRowCount % 2 == 0)

@@ -134,8 +134,8 @@ namespace ZalreDor
                 foreach (ZalreDor.Common.POI POI in data.POIs)
                 {
                     XmlElement bap = xdoc.CreateElement("bap");
-                    bap.SetAttribute("lat", POI.point.lat.ToString());
-                    bap.SetAttribute("lon", POI.point.lon.ToString());
+                    bap.SetAttribute("lat", POI.point.lat.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    bap.SetAttribute("lon", POI.point.lon.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                     XmlElement time = xdoc.CreateElement("time");
                     // The time is written without a zone designator, in whatever kind the stored

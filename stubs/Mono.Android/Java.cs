@@ -70,6 +70,14 @@ namespace Java.IO
 
 namespace Android.Util
 {
+    /// <summary>What Android throws when a view is touched off the UI thread.</summary>
+    public class AndroidRuntimeException : Exception
+    {
+        public AndroidRuntimeException(string message) : base(message)
+        {
+        }
+    }
+
     /// <summary>The attributes of a view's layout element, passed to a custom view's constructor.</summary>
     public interface IAttributeSet
     {

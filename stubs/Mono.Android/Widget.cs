@@ -22,7 +22,13 @@ namespace Android.Widget
         public string Text
         {
             get => text;
-            set => text = value ?? "";
+            set
+            {
+                // As Android: a view in a view tree is touched only on the UI thread.
+                if (Parent != null && !Host.OnUiThread)
+                    throw new Android.Util.AndroidRuntimeException("Only the original thread that created a view hierarchy can touch its views.");
+                text = value ?? "";
+            }
         }
 
         public string Hint { get; set; }

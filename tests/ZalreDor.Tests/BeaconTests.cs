@@ -98,6 +98,8 @@ namespace ZalreDor.Tests
                 Assert.StartsWith("Unable to locate you", Info);
                 Tap("@BeaconCheckin");
                 Tap("@BeaconSOS", true);
+                Tap("@BeaconMessage");
+                Answer("hello");
                 AppHost.Gps(Lat, Lon);
                 Tap("Where Am I");
                 Assert.StartsWith("Grid Ref: SE 29736 33837", Info);
@@ -110,6 +112,7 @@ namespace ZalreDor.Tests
                 {
                     "Unable to send Check In, check your GPS settings. You may be inside a building.",
                     "Unable to send SOS, check your GPS settings. You may be inside a building.",
+                    "Unable to send Custom Message, check your GPS settings. You may be inside a building.",
                     "Unable to send Check In, check your Beacon settings under the main menu.",
                 }, Host.Toasts);
                 Assert.Equal("Invalid username, password or permissions.", Host.Dialog.Message);
@@ -210,10 +213,11 @@ namespace ZalreDor.Tests
                 {
                     Tap("@BeaconTrack", true);
                     Assert.True(PUB.beacon.BeaconSendDataTimer.Enabled);
-                    // stopped mid-countdown, a second after the timer's report (the server writes none then)
+                    // stopped mid-countdown, a second after the timer's report (the server writes none then);
+                    // the status text is set on the UI thread, whose queue runs meanwhile
                     var clock = Stopwatch.StartNew();
                     while (!(PUB.BeaconStatus.Text == "TraceR: Running (1s)" && Reports(server).Count == 2) && clock.ElapsedMilliseconds < 10000)
-                        Thread.Sleep(20);
+                        Host.RunUntilIdle(20);
                     Tap("@BeaconTrack", true);
 
                     Assert.Equal(new[] { "TRACK Tracking Started", "TRACK ", "TRACK Tracking Stopped" }, Sent(server));

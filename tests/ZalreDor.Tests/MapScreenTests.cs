@@ -43,6 +43,16 @@ namespace ZalreDor.Tests
         }
 
         [Fact]
+        public void PointWhoseOccupantsAreNotANumberIsStillDrawn()
+        {
+            AppHost.Start();
+            AppHost.Gps(Lat, Lon);
+            PUB.Entities.Add(new POI(new Point(Lon, Lat), "Hut", "") { occupants = "3-4" });
+
+            Assert.Equal(Color.Red.ToArgb(), AppHost.ShotPixel());
+        }
+
+        [Fact]
         public void FixesWhileRecordingEndAsAGpxRoute()
         {
             AppHost.Start();

@@ -132,10 +132,13 @@ namespace ZalreDor.Tests
             Host.SelectTab("TraceR");
             Type("@txtDeviceId", "B1");
             Type("@txtPin", "1234");
-            Type("@txtInterval", "");
             Tap("@rb_location");
-            Tap("Save");
-            Assert.Equal("Error: You need to enter a valid interval.", Host.Toasts.Last());
+            foreach (string refused in new[] { "", "ten" })
+            {
+                Type("@txtInterval", refused);
+                Tap("Save");
+                Assert.Equal("Error: You need to enter a valid interval.", Host.Toasts.Last());
+            }
             Assert.Equal("", PUB.Settings.BeaconDeviceID);
 
             Type("@txtInterval", "10");
@@ -182,9 +185,14 @@ namespace ZalreDor.Tests
                 Assert.Equal("Settings Saved", Host.Toasts.Last());
                 Assert.Equal(Tuple.Create("team", 3, 2), Tuple.Create(Config.Load(PUB.ConfigFile).TrackerUsername, PUB.Settings.TrackerHistory, PUB.Settings.TrackerTimerInterval));
 
+                // a history that is not a number keeps the saved one
+                Type("@txtTrackerHistory", "x");
                 Tap("@btnTrackerStartStop");
                 Assert.True(PUB.tracker.IsTracking && PUB.tracker.TrackerFetchDataTimer.Enabled && PUB.MapView.TrackerTimer.Enabled);
+                Assert.Equal(3, PUB.Settings.TrackerHistory);
                 Assert.Equal(new[] { "Alpha", "Bravo" }, PUB.TrackerEntities.GetDevices().Select(d => d.name).OrderBy(n => n));
+                // the trail colour has the server's opacity, 80%
+                Assert.Equal(204, ((Color)PUB.TrackerEntities.GetDevices().First().GetData(Entity.DataNames.linecolor)).a);
                 Assert.Equal(Tuple.Create("Stop Tracking", "Tracking"), Tuple.Create(Text("@btnTrackerStartStop"), PUB.TrackerStatus.Text));
                 Tap("Clear Tracker Database");
                 Assert.Equal("Unable to clear database whilst tracking.", Host.Dialog.Message);
@@ -261,6 +269,12 @@ namespace ZalreDor.Tests
                 Tap("Manually");
                 Assert.False(PUB.vprs.VPRSSyncTimer.Enabled);
                 Assert.Equal(2, Config.Load(PUB.ConfigFile).VPRSSyncType);
+                // the first interval stays chosen when the tab is shown again
+                Select("@spinnerMins", 0);
+                Host.SelectTab("About");
+                Host.SelectTab("Points");
+                Host.RunUntilIdle();
+                Assert.Equal(0, Config.Load(PUB.ConfigFile).VPRSSyncMinutes);
 
                 Host.NetworkOn = false;
                 Tap("Sync Now");
@@ -282,6 +296,19 @@ namespace ZalreDor.Tests
                 Host.Dialog.Press("Yes");
                 Assert.Equal("Data Sent", Toast("Data Sent"));
             }
+        }
+
+        [Fact]
+        public void MenuAskedForTheDevicesOpensOnTheDevicesTab()
+        {
+            AppHost.Start();
+            AppHost.Activate("Tracker");
+            var intent = new Android.Content.Intent(Host.Current, typeof(MenuActivity));
+            intent.PutExtra("SelectedTab", "DevicesView");
+            Host.Current.StartActivity(intent);
+            Host.RunUntilIdle();
+
+            Assert.Equal("tabs: Settings | Tracker | [Devices] | About", Tabs());
         }
 
         [Fact]

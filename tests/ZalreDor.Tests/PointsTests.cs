@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -119,6 +120,32 @@ namespace ZalreDor.Tests
                     PUB.vprs.TimerSecondsDefault = int.MaxValue;
                     PUB.vprs.VPRSSyncTimer.Stop();
                 }
+            }
+        }
+
+        [Fact]
+        public void PointsArePushedWithDecimalPointsInACommaLocale()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var server = new TestServer())
+                {
+                    StartAt(server, "SARMAN", 1, "SARMAN");
+                    AddPoint("@txtPoiName=Hut");
+                    Assert.Equal("53.8", (string)Pushed(server, "Hut").Descendants(G + "poi").Single().Attribute("lat"));
+
+                    PUB.Settings.IncidentType = "VPRS";
+                    AppHost.Activate("VPRS");
+                    AddPoint("@txtPoiOccupants=2");
+                    Assert.Equal("-1.55", (string)Pushed(server, "VPRS1").Descendants(G + "bap").First().Attribute("lon"));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                CultureInfo.DefaultThreadCurrentCulture = null;
             }
         }
 
