@@ -681,9 +681,10 @@ namespace ZalreDor
 
         private void SetupAbout()
         {
+            // Looked up here, while the About layout is shown; the tab may change before the task runs.
+            TextView txtVersion = FindViewById<TextView>(Resource.Id.txtVersion);
             Task running = new Task(() =>
             {
-                TextView txtVersion = FindViewById<TextView>(Resource.Id.txtVersion);
                 // Flag 0 asks for the basic package info, which includes VersionName.
                 string version = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo(Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionName;
                 RunOnUiThread(() => { txtVersion.Text = version; });
