@@ -317,7 +317,10 @@ namespace ZalreDor.Tests
             AppHost.Start();
             OpenMenu();
             Host.SelectTab("About");
-            Host.RunUntilIdle();
+            // the version is read in a background task, which a busy machine may start late
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (Text("@txtVersion") == "" && clock.ElapsedMilliseconds < 10000)
+                Host.RunUntilIdle(20);
 
             Assert.Equal("1.0", Text("@txtVersion"));
         }
