@@ -136,6 +136,12 @@ public class ZipEntry : Chilkat.CkObject
 
     [DllImport("chilkatXam-9_5_0", CharSet=System.Runtime.InteropServices.CharSet.Unicode)]
     private static extern  void CkZipEntryU_setFnTaskIdCompletedW(System.IntPtr pObj, Chilkat.ZipEntry.TaskIdCompleted delegateFn);
+
+    // The delegates handed to native code, kept so that they live as long as this object.
+    private Chilkat.ZipEntry.AbortCheck m_abortCheck;
+    private Chilkat.ZipEntry.PercentDone m_percentDone;
+    private Chilkat.ZipEntry.ProgressInfo m_progressInfo;
+    private Chilkat.ZipEntry.TaskIdCompleted m_taskIdCompleted;
     /// <summary>
     /// Only a delegate is passed to native code; this class keeps a reference to it, so that the
     /// garbage collector cannot collect it while this object lives.
@@ -145,10 +151,6 @@ public class ZipEntry : Chilkat.CkObject
         m_abortCheck = callbackObj;
         CkZipEntryU_setFnAbortCheckW(m_pObj, callbackObj);
     }
-    private Chilkat.ZipEntry.AbortCheck m_abortCheck;
-    private Chilkat.ZipEntry.PercentDone m_percentDone;
-    private Chilkat.ZipEntry.ProgressInfo m_progressInfo;
-    private Chilkat.ZipEntry.TaskIdCompleted m_taskIdCompleted;
 
     public void setPercentDoneCb(Chilkat.ZipEntry.PercentDone callbackObj)
     {
