@@ -304,14 +304,12 @@ namespace Chilkat
 
 		public long GetAsDateTimeTicks(bool bLocal)
 			{
-			long retVal = CkDateTimeU_GetAsDateTimeTicksW(m_pObj, (bLocal == true) ? 1 : 0);
-			return retVal;
+			return CkDateTimeU_GetAsDateTimeTicksW(m_pObj, (bLocal == true) ? 1 : 0);
 			}
 
 		public double GetAsOleDate(bool bLocal)
 			{
-			double retVal = CkDateTimeU_GetAsOleDateW(m_pObj, (bLocal == true) ? 1 : 0);
-			return retVal;
+			return CkDateTimeU_GetAsOleDateW(m_pObj, (bLocal == true) ? 1 : 0);
 			}
 
 		public string GetAsRfc822(bool bLocal)
@@ -322,22 +320,19 @@ namespace Chilkat
 
 		public int GetAsUnixTime(bool bLocal)
 			{
-			int retVal = CkDateTimeU_GetAsUnixTimeW(m_pObj, (bLocal == true) ? 1 : 0);
-			return retVal;
+			return CkDateTimeU_GetAsUnixTimeW(m_pObj, (bLocal == true) ? 1 : 0);
 			}
 
 		public long GetAsUnixTime64(bool bLocal)
 			{
-			long retVal = CkDateTimeU_GetAsUnixTime64W(m_pObj, (bLocal == true) ? 1 : 0);
-			return retVal;
+			return CkDateTimeU_GetAsUnixTime64W(m_pObj, (bLocal == true) ? 1 : 0);
 			}
 
 		public DtObj GetDtObj(bool bLocal)
 			{
 			IntPtr retVal = CkDateTimeU_GetDtObjW(m_pObj, (bLocal == true) ? 1 : 0);
 			if (retVal == IntPtr.Zero) { return null; }
-			DtObj obj = new DtObj(retVal);
-			return obj;
+			return new DtObj(retVal);
 			}
 
 		public bool LoadTaskResult(Task task)
