@@ -50,7 +50,6 @@ namespace ZalreDor.Common
         /// </summary>
         public DeviceData(string id, string recordID, string deviceID, string type, string lat, string lon, int alt, int speed, int course, string timestamp, string msgType, string msgContent, string ack, string battery, string temp,Point p)
         {
-            this.name = this.name;
             this.id = id;
             this.recordID = recordID;
             this.deviceID = deviceID;

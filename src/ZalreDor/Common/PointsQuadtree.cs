@@ -223,7 +223,7 @@ namespace ZalreDor.Common
         {
             try
             {
-                BeaconData.db.Execute("update BeaconRecord set Deleted=1 where timestamp=?", Convert.ToString(record.timestamp));
+                BeaconData.db.Execute("update BeaconRecord set Deleted=1 where timestamp=?", record.timestamp);
                 Log.Write("TraceR: Record Deleted from server after being sent " + record.timestamp);
                 return true;
             }

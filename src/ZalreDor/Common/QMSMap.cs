@@ -128,11 +128,11 @@ namespace ZalreDor.Common
                 // 1000 units wide with 256-pixel tiles in 4 columns gives 1000 / 1024 ≈ 0.977. A
                 // zero tile size or count gives Infinity or NaN rather than an exception.
                 mEpX =
-                    (double)(QuoMap.MapRect.r - QuoMap.MapRect.l)
+                    (QuoMap.MapRect.r - QuoMap.MapRect.l)
                     / (double)(QuoMap.Tile.Xpix * QuoMap.Tile.ColsX);
                 // The same applies vertically, measured top minus bottom.
                 mEpY =
-                    (double)(QuoMap.MapRect.t - QuoMap.MapRect.b)
+                    (QuoMap.MapRect.t - QuoMap.MapRect.b)
                     / (double)(QuoMap.Tile.Ypix * QuoMap.Tile.RowsY);
             }
             catch (Exception)

@@ -99,7 +99,6 @@ namespace ZalreDor.Common
 
         public static bool DatabaseExists()
         {
-            var test = File.Exists(DBpath);
             // Opens the shared connection and creates the table whether or not the file existed;
             // the method returns true in every case.
             CreateDatabaseTables();
@@ -195,7 +194,7 @@ namespace ZalreDor.Common
         {
             try
             {
-                var dt = Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd HH:mm:ss");
+                var dt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 db.Execute("UPDATE Incidents set Status='Closed', Closed=?, Reason_Closed=?  where [token]=?", dt, "Incident Closed by" + PUB.Settings.VPRSUser, PUB.Settings.SARMANToken ?? "");
             }
             catch (Exception ex)
@@ -211,7 +210,7 @@ namespace ZalreDor.Common
         {
             try
             {
-                var dt = Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd HH:mm:ss");
+                var dt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 // The object is changed before the update runs, so it stays marked deleted even
                 // when this returns false.
                 poi.deleted = true;

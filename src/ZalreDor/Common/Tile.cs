@@ -80,8 +80,7 @@ namespace ZalreDor.Common
         {
             try
             {
-                SubTileCollection ret = new SubTileCollection(mxtFile);
-                return ret;
+                return new SubTileCollection(mxtFile);
             }
             catch (Exception)
             {

@@ -79,7 +79,7 @@ namespace ZalreDor.Common
                     device.type = item.DeviceType;
                     device.category = item.GroupName;
                     device.name = item.DeviceName;
-                    device.trailWidth = Convert.ToInt32(item.LineWidth);
+                    device.trailWidth = item.LineWidth;
                     device.trailLineType = item.LineDashStyle;
                     device.trailColour = item.LineColor;
                     device.trailOpacity = item.LineOpacity;
@@ -208,7 +208,6 @@ namespace ZalreDor.Common
                 };
 
                 successful = (db.Insert(row) > 0);
-                String error = "";
                 
             }
 
@@ -391,7 +390,6 @@ namespace ZalreDor.Common
 
             try
             {
-                string vv = "";
                 string txtColour = "0|0|255";
                 string txtOpacity = "0";
                 string txtWidth = "3";

@@ -374,8 +374,7 @@ namespace ZalreDor.Common
         {
             try
             {
-                TileCollection collection = new TileCollection(mxmFile, key);
-                return collection;
+                return new TileCollection(mxmFile, key);
             }
             catch (Exception ex)
             {
@@ -478,7 +477,6 @@ namespace ZalreDor.Common
             this.deleted = false;
             this.name = name;
             this.note = note;
-            this.deleted = false;
             this.incidenttype = 0;
             this.point = p;
             CalculateBounds();
