@@ -184,24 +184,24 @@ namespace ZalreDor.Common
 
         public static void SaveRecordsToDatabase(EntityCollection records)
         {
-            foreach (Entity point in records)
+            foreach (Entity entity in records)
             {
                 // Points and beacon records (by their point) are stored. Subclasses of Point and
                 // other entity types are skipped without notice.
-                Point tpoint = point.GetType() == typeof(Point) ? (Point)point : (point as BeaconRecord)?.point;
-                if (tpoint != null)
+                Point point = entity.GetType() == typeof(Point) ? (Point)entity : (entity as BeaconRecord)?.point;
+                if (point != null)
                 {
                     Schema.BeaconRecord newrecord = new Schema.BeaconRecord
                     {
-                        Lat = tpoint.lat,
-                        Lon = tpoint.lon,
-                        Altitude = tpoint.altitude,
-                        Speed = tpoint.speed,
-                        Accuracy = tpoint.accuracy,
-                        msgType = tpoint.msgType,
-                        msgContent = tpoint.msgContent,
-                        Timestamp = tpoint.epoch.ToString("0"),
-                        Battery = tpoint.battery,
+                        Lat = point.lat,
+                        Lon = point.lon,
+                        Altitude = point.altitude,
+                        Speed = point.speed,
+                        Accuracy = point.accuracy,
+                        msgType = point.msgType,
+                        msgContent = point.msgContent,
+                        Timestamp = point.epoch.ToString("0"),
+                        Battery = point.battery,
                         Deleted = false
                     };
                     // A separate connection is opened for each record instead of using the shared

@@ -148,7 +148,7 @@ namespace ZalreDor.Common
                }
         }
 
-        private static Point GetMostRecentLocationForDeviceFromDB(string v, string braririoID, string deviceType)
+        private static Point GetMostRecentLocationForDeviceFromDB(string customerID, string braririoID, string deviceType)
         {
             IEnumerable<Schema.DeviceData> result = db.Query<Schema.DeviceData>("select * from DeviceData where DeviceID = ? and DeviceType = ? order by Timestamp desc limit 1", braririoID, deviceType);
             foreach (Schema.DeviceData item in result)

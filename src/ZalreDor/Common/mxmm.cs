@@ -850,20 +850,20 @@ namespace ZalreDor.Common
         /// <param name="id">The parent beacon deviceID</param>
         /// <param name="pin">The parent beacon pin</param>
         /// <param name="when">Time for this point</param>
-        /// <param name="message">Beacon alert/msg type</param>
-        /// <param name="messageSarmanToken">Beacon's alert/msg content</param>
+        /// <param name="msgType">Beacon alert/msg type</param>
+        /// <param name="msgContent">Beacon's alert/msg content</param>
         /// <param name="battery">Beacon's battery level</param>
         /// <param name="accuracy">Accuracy % of the point</param>
         /// <param name="altitude">Altitude position in m.</param>
         /// <param name="speed">Speed in m/s.</param>
-        public Point(string id, string pin, DateTime when, string message, string messageSarmanToken, string battery, double x, double y, double accuracy, double altitude, double speed)
+        public Point(string id, string pin, DateTime when, string msgType, string msgContent, string battery, double x, double y, double accuracy, double altitude, double speed)
         {
             this.beaconDeviceID = id;
             this.beaconPin = pin;
             this.time = when;
             this.epoch = time.Subtract(new DateTime(1970, 1, 1, 0, 0, 0)).TotalSeconds;
-            this.msgType = message;
-            this.msgContent = messageSarmanToken;
+            this.msgType = msgType;
+            this.msgContent = msgContent;
             this.battery = battery;
             this.lon1 = x;
             this.lat1 = y;
