@@ -717,13 +717,13 @@ namespace ZalreDor
                     pos = Coord.OSINGToOSINGString(PUB.locator.cur_location.x, PUB.locator.cur_location.y);
                     break;
                 case 6:
-                    pos = Coord.LatLongToOSIGrid(PUB.locator.cur_location.x, PUB.locator.cur_location.y, 10);
+                    pos = Coord.OSINGToOSIGrid(PUB.locator.cur_location.x, PUB.locator.cur_location.y, 10);
                     break;
                 case 7:
-                    pos = Coord.LatLongToOSIGrid(PUB.locator.cur_location.x, PUB.locator.cur_location.y, 8);
+                    pos = Coord.OSINGToOSIGrid(PUB.locator.cur_location.x, PUB.locator.cur_location.y, 8);
                     break;
                 case 8:
-                    pos = Coord.LatLongToOSIGrid(PUB.locator.cur_location.x, PUB.locator.cur_location.y, 6);
+                    pos = Coord.OSINGToOSIGrid(PUB.locator.cur_location.x, PUB.locator.cur_location.y, 6);
                     break;
                 default:
                     pos = Coord.GridToLatLongString(PUB.locator.cur_location.x, PUB.locator.cur_location.y);

@@ -172,13 +172,13 @@ namespace ZalreDor
                     sPosition = Coord.OSINGToOSINGString(x, y);
                     break;
                 case 6:
-                    sPosition = Coord.LatLongToOSIGrid(x, y, 10);
+                    sPosition = Coord.OSINGToOSIGrid(x, y, 10);
                     break;
                 case 7:
-                    sPosition = Coord.LatLongToOSIGrid(x, y, 8);
+                    sPosition = Coord.OSINGToOSIGrid(x, y, 8);
                     break;
                 case 8:
-                    sPosition = Coord.LatLongToOSIGrid(x, y, 6);
+                    sPosition = Coord.OSINGToOSIGrid(x, y, 6);
                     break;
                 default:
                     sPosition = Coord.OSNGToLatLongString(x, y);

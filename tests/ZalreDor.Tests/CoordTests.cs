@@ -81,9 +81,9 @@ namespace ZalreDor.Tests
         [InlineData(193978.359, 359093.692, "G 93978 59093", "G 9397 5909", "G 939 590", "193978, 359093")]
         public void IrishGridReferencesTruncate(double x, double y, string ten, string eight, string six, string numbers)
         {
-            Assert.Equal(ten, Coord.LatLongToOSIGrid(x, y, 10));
-            Assert.Equal(eight, Coord.LatLongToOSIGrid(x, y, 8));
-            Assert.Equal(six, Coord.LatLongToOSIGrid(x, y, 6));
+            Assert.Equal(ten, Coord.OSINGToOSIGrid(x, y, 10));
+            Assert.Equal(eight, Coord.OSINGToOSIGrid(x, y, 8));
+            Assert.Equal(six, Coord.OSINGToOSIGrid(x, y, 6));
             Assert.Equal(numbers, Coord.OSINGToOSINGString(x, y));
         }
 

@@ -73,7 +73,7 @@ namespace ZalreDor.Common
         }
 
         /// <summary>Irish grid reference from Irish Grid easting and northing, e.g. "O 15904 34671"; outside the grid, the numbers.</summary>
-        public static string LatLongToOSIGrid(double x, double y, int digits)
+        public static string OSINGToOSIGrid(double x, double y, int digits)
         {
             int e = (int)Math.Floor(x / 100000), n = (int)Math.Floor(y / 100000);
             if (e < 0 || e > 4 || n < 0 || n > 4)
