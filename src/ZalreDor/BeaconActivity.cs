@@ -103,8 +103,8 @@ namespace ZalreDor
                             // to unregister later.
                             Intent batteryStatus = this.RegisterReceiver(null, ifilter);
 
-                            int level = (int)batteryStatus.GetIntExtra("level", -1);
-                            int scale = (int)batteryStatus.GetIntExtra("scale", -1);
+                            int level = batteryStatus.GetIntExtra("level", -1);
+                            int scale = batteryStatus.GetIntExtra("scale", -1);
 
                             // Battery percentage is rounded down. For example, level 45 with scale
                             // 50 gives 90, and level 1 with scale 3 gives 33. The value is written
@@ -169,8 +169,8 @@ namespace ZalreDor
                             IntentFilter ifilter = new IntentFilter(Intent.ActionBatteryChanged);
                             Intent batteryStatus = this.RegisterReceiver(null, ifilter);
 
-                            int level = (int)batteryStatus.GetIntExtra("level", -1);
-                            int scale = (int)batteryStatus.GetIntExtra("scale", -1);
+                            int level = batteryStatus.GetIntExtra("level", -1);
+                            int scale = batteryStatus.GetIntExtra("scale", -1);
 
                             PUB.locator.cur_location.battery = (Math.Floor((level * 100.0) / scale)).ToString();
 
@@ -232,7 +232,6 @@ namespace ZalreDor
 
                             EditText userInput = new EditText(this);
                             userInput.SetMaxLines(4);
-                            string sMessage = string.Empty;
 
                             alert.SetTitle("Evidence Note");
                             alert.SetView(userInput);
@@ -249,8 +248,8 @@ namespace ZalreDor
                                     IntentFilter ifilter = new IntentFilter(Intent.ActionBatteryChanged);
                                     Intent batteryStatus = this.RegisterReceiver(null, ifilter);
 
-                                    int level = (int)batteryStatus.GetIntExtra("level", -1);
-                                    int scale = (int)batteryStatus.GetIntExtra("scale", -1);
+                                    int level = batteryStatus.GetIntExtra("level", -1);
+                                    int scale = batteryStatus.GetIntExtra("scale", -1);
 
                                     PUB.locator.cur_location.battery = (Math.Floor((level * 100.0) / scale)).ToString();
 
@@ -339,8 +338,8 @@ namespace ZalreDor
                             IntentFilter ifilter = new IntentFilter(Intent.ActionBatteryChanged);
                             Intent batteryStatus = this.RegisterReceiver(null, ifilter);
 
-                            int level = (int)batteryStatus.GetIntExtra("level", -1);
-                            int scale = (int)batteryStatus.GetIntExtra("scale", -1);
+                            int level = batteryStatus.GetIntExtra("level", -1);
+                            int scale = batteryStatus.GetIntExtra("scale", -1);
 
                             PUB.locator.cur_location.battery = (Math.Floor((level * 100.0) / scale)).ToString();
 
@@ -542,7 +541,6 @@ namespace ZalreDor
 
                     EditText userInput = new EditText(this);
                     userInput.SetMaxLines(4);
-                    string sMessage = string.Empty;
 
                     alert.SetTitle("Enter Message");
                     alert.SetView(userInput);
@@ -562,8 +560,8 @@ namespace ZalreDor
                             IntentFilter ifilter = new IntentFilter(Intent.ActionBatteryChanged);
                             Intent batteryStatus = this.RegisterReceiver(null, ifilter);
 
-                            int level = (int)batteryStatus.GetIntExtra("level", -1);
-                            int scale = (int)batteryStatus.GetIntExtra("scale", -1);
+                            int level = batteryStatus.GetIntExtra("level", -1);
+                            int scale = batteryStatus.GetIntExtra("scale", -1);
 
                             PUB.locator.cur_location.battery = (Math.Floor((level * 100.0) / scale)).ToString();
 
@@ -636,7 +634,7 @@ namespace ZalreDor
             InputMethodManager manager = (InputMethodManager)this.GetSystemService(Context.InputMethodService);
             // The input's window token is used to close the keyboard. Both dialog buttons call
             // this, so the keyboard is closed however the dialog is dismissed.
-            manager.HideSoftInputFromWindow(userInput.WindowToken, 0);
+            manager.HideSoftInputFromWindow(userInput.WindowToken, HideSoftInputFlags.None);
         }
 
         /// <summary>
@@ -749,9 +747,8 @@ namespace ZalreDor
 
         private void SetupForm()
         {
-            var themeId = Resource.Style.Theme_DarkNoActionBar;
             // The theme must be set before SetContentView, so the layout is inflated with it.
-            SetTheme(themeId);
+            SetTheme(Resource.Style.Theme_DarkNoActionBar);
 
             SetContentView(Resource.Layout.FullScreenActivity);
 
@@ -845,8 +842,8 @@ namespace ZalreDor
                             IntentFilter ifilter = new IntentFilter(Intent.ActionBatteryChanged);
                             Intent batteryStatus = this.RegisterReceiver(null, ifilter);
 
-                            int level = (int)batteryStatus.GetIntExtra("level", -1);
-                            int scale = (int)batteryStatus.GetIntExtra("scale", -1);
+                            int level = batteryStatus.GetIntExtra("level", -1);
+                            int scale = batteryStatus.GetIntExtra("scale", -1);
 
                             PUB.locator.cur_location.battery = (Math.Floor((level * 100.0) / scale)).ToString();
 

@@ -111,7 +111,7 @@ namespace ZalreDor
                     Intent battery = Application.Context.RegisterReceiver(null, filter);
                     int level = battery.GetIntExtra(BatteryManager.ExtraLevel, -1);
                     int scale = battery.GetIntExtra(BatteryManager.ExtraScale, -1);
-                    PUB.locator.cur_location.battery = Math.Floor(level * 100.0 / (double)scale).ToString();
+                    PUB.locator.cur_location.battery = Math.Floor(level * 100.0 / scale).ToString();
 
                     Point pt = new Point(
                         PUB.Settings.BeaconDeviceID,                               // id

@@ -28,9 +28,9 @@ namespace ZalreDor
 					XmlNodeList xmlNodeList = xml.GetElementsByTagName("CustomZoom");
 					foreach (XmlNode xmlNode in xmlNodeList)
 					{
-						string key = ((XmlNode)xmlNode.Attributes["Key"]).Value;
-						double zoomMin = Convert.ToDouble(((XmlNode)xmlNode.Attributes["ZoomMin"]).Value, System.Globalization.CultureInfo.InvariantCulture);
-						double zoomMax = Convert.ToDouble(((XmlNode)xmlNode.Attributes["ZoomMax"]).Value, System.Globalization.CultureInfo.InvariantCulture);
+						string key = xmlNode.Attributes["Key"].Value;
+						double zoomMin = Convert.ToDouble(xmlNode.Attributes["ZoomMin"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						double zoomMax = Convert.ToDouble(xmlNode.Attributes["ZoomMax"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
 						Add(new CustomZoom(key, zoomMin, zoomMax));
 					}

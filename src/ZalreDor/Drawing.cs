@@ -207,7 +207,7 @@ namespace ZalreDor
                 System.Drawing.ColorConverter converter = new System.Drawing.ColorConverter();
                 // The colour string goes through System.Drawing.ColorConverter, so names like
                 // "Red" and "#RRGGBB" are both accepted.
-                System.Drawing.Color clr = (System.Drawing.Color)converter.ConvertFromString((string)col);
+                System.Drawing.Color clr = (System.Drawing.Color)converter.ConvertFromString(col);
 
                 Paint fp = GenerateFillPaint(point, new Common.Color(clr.R, clr.G, clr.B, clr.A));
                 Paint lp = GenerateLinePaint(point, 2, new Common.Color(clr.R, clr.G, clr.B, clr.A));
@@ -216,12 +216,12 @@ namespace ZalreDor
                 if (fill == 1)
                 {
                     if (fp != null)
-                        canvas.DrawArc(rect, 0, 360, false, (Paint)fp);
+                        canvas.DrawArc(rect, 0, 360, false, fp);
                 }
                 else
                 {
                     if (lp != null)
-                        canvas.DrawOval(rect, (Paint)lp);
+                        canvas.DrawOval(rect, lp);
                 }
 
                 DrawLabel(name, point.x + 10, point.y + 10, 0, camera, canvas);
@@ -655,9 +655,7 @@ namespace ZalreDor
         static Color GetAndroidColor(Common.Color color)
         {
             // Each channel must lie in 0–255, or Convert.ToByte throws OverflowException.
-            Color clr = new Color(System.Convert.ToByte(color.r), System.Convert.ToByte(color.g), System.Convert.ToByte(color.b), System.Convert.ToByte(color.a));    
-
-            return clr;
+            return new Color(System.Convert.ToByte(color.r), System.Convert.ToByte(color.g), System.Convert.ToByte(color.b), System.Convert.ToByte(color.a));
         }
 
         public static bool DrawMap(Common.Map map, Common.Camera camera, Canvas canvas)

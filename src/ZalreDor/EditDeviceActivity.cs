@@ -71,8 +71,8 @@ namespace ZalreDor
                             .Replace("#ff", "#", StringComparison.OrdinalIgnoreCase);
 
                         TextView txtColor = FindViewById<TextView>(Resource.Id.text_lineColor);
-                        Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb((int)color.A, (int)color.R,
-                            (int)color.G, (int)color.B);
+                        Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb(color.A, color.R,
+                            color.G, color.B);
                         txtColor.SetBackgroundColor(androidColorcolor);
                         edit_device.iconColour = this._IconColor;
                         edit_device.trailColour = this._LineColor;
@@ -86,8 +86,8 @@ namespace ZalreDor
                            .Replace("#ff", "#", StringComparison.OrdinalIgnoreCase);
 
                         TextView txtColor = FindViewById<TextView>(Resource.Id.text_lineColor);
-                        Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb((int)color.A, (int)color.R, 
-                            (int)color.G, (int)color.B);
+                        Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb(color.A, color.R,
+                            color.G, color.B);
                         txtColor.SetBackgroundColor(androidColorcolor);
                         edit_device.trailColour = this._LineColor;
                         break;
@@ -184,8 +184,6 @@ namespace ZalreDor
 					edit_device.iconFill = 0;
 				}
 
-                var checkbox_sender = sender as CheckBox;
-
                 bitmap = CreateIconBitmap(70, 70, edit_device.iconColour, edit_device.iconFill);
 
 				imageViewMarker.SetImageBitmap(bitmap);
@@ -200,7 +198,7 @@ namespace ZalreDor
 			// channel by channel.
 			ColorConverter conv_color = new ColorConverter();
 			System.Drawing.Color linecolor = (System.Drawing.Color)conv_color.ConvertFromString(this.edit_device.trailColour);
-			Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb((int)linecolor.A, (int)linecolor.R, (int)linecolor.G, (int)linecolor.B);
+			Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb(linecolor.A, linecolor.R, linecolor.G, linecolor.B);
 
             TextView txtColor = FindViewById<TextView>(Resource.Id.text_lineColor);
             txtColor.SetBackgroundColor(androidColorcolor);
@@ -300,7 +298,6 @@ namespace ZalreDor
         {
             var bitmap = Android.Graphics.Bitmap.CreateBitmap(width, height, Android.Graphics.Bitmap.Config.Argb8888);
             var canvas = new Android.Graphics.Canvas(bitmap);
-            int iconSize = (canvas.Width > canvas.Height ? canvas.Height : canvas.Width);
 
             var rect = new RectF(0, 0, width, height);
             // INSERT ICON WITH COLOUR
@@ -381,8 +378,7 @@ namespace ZalreDor
 		/// </summary>
 		private static Color GetAndroidColor(Common.Color color)
 		{
-            Color androidColor = new Color(Convert.ToByte(color.r), Convert.ToByte(color.g), Convert.ToByte(color.b), Convert.ToByte(color.a));
-            return androidColor;
+            return new Color(Convert.ToByte(color.r), Convert.ToByte(color.g), Convert.ToByte(color.b), Convert.ToByte(color.a));
 		}
     }
 }

@@ -708,8 +708,7 @@ namespace ZalreDor
             Bitmap _bitmap = Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
             Android.Graphics.Canvas canvas = new Android.Graphics.Canvas(_bitmap);
 
-            int desiredWidth = (canvas.Width > canvas.Height) ? canvas.Height : canvas.Width;
-            RectF currentRectF = new RectF(0, 0, (float)width, height);
+            RectF currentRectF = new RectF(0, 0, width, height);
 
             System.Drawing.ColorConverter converter = new System.Drawing.ColorConverter();
             System.Drawing.Color colour = (System.Drawing.Color) converter.ConvertFromString(iconColour);
@@ -781,8 +780,7 @@ namespace ZalreDor
         /// </summary>
         private static Android.Graphics.Color GetAndroidColor(ZalreDor.Common.Color color)
         {
-            Android.Graphics.Color androidColor = new Android.Graphics.Color(Convert.ToByte(color.r), Convert.ToByte(color.g), Convert.ToByte(color.b), Convert.ToByte(color.a));
-            return androidColor;
+            return new Android.Graphics.Color(Convert.ToByte(color.r), Convert.ToByte(color.g), Convert.ToByte(color.b), Convert.ToByte(color.a));
         }
 
         /// <summary>

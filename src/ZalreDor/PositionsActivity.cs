@@ -43,7 +43,6 @@ namespace ZalreDor
 
         private void SetupHistory()
         {
-            LinearLayout container = FindViewById<LinearLayout>(Resource.Id.positions_layout);
             TableLayout tblPositions = FindViewById<TableLayout>(Resource.Id.positions_table_layout);
             // One row and one cell parameter object are shared by every row and cell in the table.
             TableLayout.LayoutParams rowParams = new TableLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
