@@ -239,7 +239,7 @@ namespace ZalreDor
                             // This handler runs when OK is pressed, after the dialog was opened.
                             // It reads cur_location and the battery at that moment, not at the
                             // moment the button was tapped.
-                            alert.SetPositiveButton("Ok", (see, ess) =>
+                            alert.SetPositiveButton("Ok", (sender2, e2) =>
                             {
                                 // Run if an okay button pressed on the about screen
                                 if (userInput.Text != string.Empty)
@@ -288,7 +288,7 @@ namespace ZalreDor
                                 // close keyboard
                                 HideKeyboard(userInput);
                             });
-                            alert.SetNegativeButton("Cancel", (afk, kfa) =>
+                            alert.SetNegativeButton("Cancel", (sender2, e2) =>
                             {
                                 // Run if a cancel button pressed on the about screen
                                 // User pressed cancel.
@@ -547,7 +547,7 @@ namespace ZalreDor
 
                     // Unlike the other reports, this dialog opens without checking the beacon
                     // settings or location first; the location is checked when Ok is pressed.
-                    alert.SetPositiveButton("Ok", (see, ess) =>
+                    alert.SetPositiveButton("Ok", (sender2, e2) =>
                     {
                         // Run if an okay button pressed on the about screen
                         if (PUB.locator == null || PUB.locator.cur_location == null)
@@ -595,7 +595,7 @@ namespace ZalreDor
                         // close keyboard
                         HideKeyboard(userInput);
                     });
-                    alert.SetNegativeButton("Cancel", (afk, kfa) =>
+                    alert.SetNegativeButton("Cancel", (sender2, e2) =>
                     {
                         // Run if a cancel button pressed on the about screen
                         // User pressed cancel.
@@ -804,9 +804,9 @@ namespace ZalreDor
             BeaconTrack.Click += BeaconTrack_Click;
             BeaconTrack.LongClick += BeaconTrack_LongClick;
 
-            ImageButton btn_Filter = FindViewById<ImageButton>(Resource.Id.BeaconSOS);
-            btn_Filter.Click += BeaconSOS_Click;
-            btn_Filter.LongClick += BeaconSOS_LongClick;
+            ImageButton btn_BeaconSOS = FindViewById<ImageButton>(Resource.Id.BeaconSOS);
+            btn_BeaconSOS.Click += BeaconSOS_Click;
+            btn_BeaconSOS.LongClick += BeaconSOS_LongClick;
 
             // The button's tag and colour mirror the current tracking state. That way, reopening
             // the screen while tracking already runs shows it as on.

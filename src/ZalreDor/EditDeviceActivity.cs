@@ -71,9 +71,9 @@ namespace ZalreDor
                             .Replace("#ff", "#", StringComparison.OrdinalIgnoreCase);
 
                         TextView txtColor = FindViewById<TextView>(Resource.Id.text_lineColor);
-                        Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb(color.A, color.R,
+                        Android.Graphics.Color androidColor = Android.Graphics.Color.Argb(color.A, color.R,
                             color.G, color.B);
-                        txtColor.SetBackgroundColor(androidColorcolor);
+                        txtColor.SetBackgroundColor(androidColor);
                         edit_device.iconColour = this._IconColor;
                         edit_device.trailColour = this._LineColor;
                         break;
@@ -86,9 +86,9 @@ namespace ZalreDor
                            .Replace("#ff", "#", StringComparison.OrdinalIgnoreCase);
 
                         TextView txtColor = FindViewById<TextView>(Resource.Id.text_lineColor);
-                        Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb(color.A, color.R,
+                        Android.Graphics.Color androidColor = Android.Graphics.Color.Argb(color.A, color.R,
                             color.G, color.B);
-                        txtColor.SetBackgroundColor(androidColorcolor);
+                        txtColor.SetBackgroundColor(androidColor);
                         edit_device.trailColour = this._LineColor;
                         break;
                     }
@@ -198,10 +198,10 @@ namespace ZalreDor
 			// channel by channel.
 			ColorConverter conv_color = new ColorConverter();
 			System.Drawing.Color linecolor = (System.Drawing.Color)conv_color.ConvertFromString(this.edit_device.trailColour);
-			Android.Graphics.Color androidColorcolor = Android.Graphics.Color.Argb(linecolor.A, linecolor.R, linecolor.G, linecolor.B);
+			Android.Graphics.Color androidColor = Android.Graphics.Color.Argb(linecolor.A, linecolor.R, linecolor.G, linecolor.B);
 
             TextView txtColor = FindViewById<TextView>(Resource.Id.text_lineColor);
-            txtColor.SetBackgroundColor(androidColorcolor);
+            txtColor.SetBackgroundColor(androidColor);
 
             txtColor.Clickable = true;
             txtColor.Click += TxtLineColor_Click;

@@ -287,11 +287,11 @@ namespace ZalreDor
                         }
                         else{
                             this.RunOnUiThread(() => {
-                            Android.App.AlertDialog.Builder builder_succeed = new Android.App.AlertDialog.Builder(this)
+                            Android.App.AlertDialog.Builder builder_failed = new Android.App.AlertDialog.Builder(this)
                                 .SetPositiveButton("OK", (object sender3, DialogClickEventArgs e3) => { return; })
                                 .SetMessage("Failed to upload " + fail_count + " of " + total + " files to the server.")
                                 .SetTitle("Sync Failed.");
-                            builder_succeed.Show();
+                            builder_failed.Show();
                             });
                         }
 

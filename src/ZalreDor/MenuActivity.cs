@@ -768,9 +768,9 @@ namespace ZalreDor
         {
             if (fillcolor != null)
             {
-                var xamarinColor = new Paint();
-                xamarinColor.Color = GetAndroidColor((ZalreDor.Common.Color)fillcolor);
-                return xamarinColor;
+                var fillPaint = new Paint();
+                fillPaint.Color = GetAndroidColor((ZalreDor.Common.Color)fillcolor);
+                return fillPaint;
             }
             return null;
         }
@@ -820,10 +820,10 @@ namespace ZalreDor
                 trackerTable.RemoveAllViews(); // we are going to rebuild that layout in that case
 
             // Create the table row layout
-            var rowlayout = new TableLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+            var rowParams = new TableLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 
             // Create the header row layout
-            var rowLayout = new TableRow.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+            var cellParams = new TableRow.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 
             // FindViewById returns null unless the Devices layout is the content view.
             if (trackerTable == null)
@@ -832,17 +832,17 @@ namespace ZalreDor
 
             // Create the table header
             var tableHeaderRow = new TableRow(this);
-            // Rows take rowlayout (TableLayout params), and cells take rowLayout (TableRow
-            // params). The two names differ only by case.
-            tableHeaderRow.LayoutParameters = rowlayout;
+            // Rows take rowParams (TableLayout params), and cells take cellParams (TableRow
+            // params).
+            tableHeaderRow.LayoutParameters = rowParams;
             tableHeaderRow.SetBackgroundColor(Android.Graphics.Color.ParseColor("#FF6300"));
 
-            tableHeaderRow = AddColumnToHeader(tableHeaderRow, rowLayout, "colIcon", "");
-            tableHeaderRow = AddColumnToHeader(tableHeaderRow, rowLayout, "colName", "Name");
-            tableHeaderRow = AddColumnToHeader(tableHeaderRow, rowLayout, "colShow", "Show");
-            tableHeaderRow = AddColumnToHeader(tableHeaderRow, rowLayout, "colTrail", "Trail");
-            tableHeaderRow = AddColumnToHeader(tableHeaderRow, rowLayout, "colMore", "Tools");
-            tableHeaderRow = AddColumnToHeader(tableHeaderRow, rowLayout, "colBattery", "Battery");
+            tableHeaderRow = AddColumnToHeader(tableHeaderRow, cellParams, "colIcon", "");
+            tableHeaderRow = AddColumnToHeader(tableHeaderRow, cellParams, "colName", "Name");
+            tableHeaderRow = AddColumnToHeader(tableHeaderRow, cellParams, "colShow", "Show");
+            tableHeaderRow = AddColumnToHeader(tableHeaderRow, cellParams, "colTrail", "Trail");
+            tableHeaderRow = AddColumnToHeader(tableHeaderRow, cellParams, "colMore", "Tools");
+            tableHeaderRow = AddColumnToHeader(tableHeaderRow, cellParams, "colBattery", "Battery");
             
 
 
@@ -853,15 +853,15 @@ namespace ZalreDor
             TrackerData = PUB.GetTrackerData();
 
             // Rows are sorted by name with the default, culture-sensitive string comparison.
-            var orderedCloseAssets = PUB.TrackerEntities.GetDevices().OrderBy(a => a.name);
+            var orderedDevices = PUB.TrackerEntities.GetDevices().OrderBy(a => a.name);
 
             int i = 1;
 
-            foreach (var d in orderedCloseAssets)
+            foreach (var d in orderedDevices)
             {
                 // Create a new row to be added.
                 var trackerDetailsRow = new TableRow(this);
-                trackerDetailsRow.LayoutParameters = rowlayout;
+                trackerDetailsRow.LayoutParameters = rowParams;
                 trackerDetailsRow.Tag = d.id;
 
                 // i starts at 1, so the second, fourth and later even rows are shaded. The header
@@ -884,7 +884,7 @@ namespace ZalreDor
                 Bitmap _bitmapCreate = CreateIconBitmap(70, 70, d.iconColour, d.iconFill);
                 Bitmap _bitmap = CreateRoundedBitmap(_bitmapCreate, 20);
 
-                img.LayoutParameters = rowLayout;
+                img.LayoutParameters = cellParams;
                 img.SetImageBitmap(_bitmap);
                 img.SetPadding(0, 8, 0, 8);
                 // Each foreach iteration has its own d, so every handler in this loop acts on the
@@ -892,23 +892,23 @@ namespace ZalreDor
                 img.Click += delegate {
                     Console.WriteLine("Editing Device");
 
-                    var positionsActivity = new Intent(this, typeof(EditDeviceActivity));
-                    positionsActivity.PutExtra("BraririoID", d.braririoID);
-                    positionsActivity.PutExtra("Name", d.name);
-                    StartActivity(positionsActivity);
+                    var editActivity = new Intent(this, typeof(EditDeviceActivity));
+                    editActivity.PutExtra("BraririoID", d.braririoID);
+                    editActivity.PutExtra("Name", d.name);
+                    StartActivity(editActivity);
                 };
 
                 trackerDetailsRow.AddView(img);
 
                 // Create a TextView to be the row-content.
                 var name = new TextView(this);
-                name.LayoutParameters = rowLayout;
+                name.LayoutParameters = cellParams;
                 name.Text = d.name;
                 trackerDetailsRow.AddView(name);
 
                 // Create a CheckBox to be the row-content.
                 var cbRowShow = new CheckBox(this);
-                cbRowShow.LayoutParameters = rowLayout;
+                cbRowShow.LayoutParameters = cellParams;
                 cbRowShow.Text = "";
                 cbRowShow.Checked = d.show;
                 // Hiding a device also turns its trail off before the device is saved.
@@ -928,7 +928,7 @@ namespace ZalreDor
                 trackerDetailsRow.AddView(cbRowShow);
 
                 var cbRowTrail = new CheckBox(this);
-                cbRowTrail.LayoutParameters = rowLayout;
+                cbRowTrail.LayoutParameters = cellParams;
                 cbRowTrail.Text = "";
                 cbRowTrail.Checked = d.showTrail;
                 cbRowTrail.CheckedChange += delegate {
@@ -941,7 +941,7 @@ namespace ZalreDor
                 trackerDetailsRow.AddView(cbRowTrail);
 
                 var imageButtonRowMore = new ImageButton(this);
-                imageButtonRowMore.LayoutParameters = rowLayout;
+                imageButtonRowMore.LayoutParameters = cellParams;
                 imageButtonRowMore.Tag = d.braririoID;
                 imageButtonRowMore.SetImageResource(Resource.Mipmap.ic_action_more);
                 RegisterForContextMenu(imageButtonRowMore);
@@ -1006,7 +1006,7 @@ namespace ZalreDor
 
                 // Create a new image row to be added.
                 ImageView batteryIcon = new ImageView(this);
-                batteryIcon.LayoutParameters = rowLayout;
+                batteryIcon.LayoutParameters = cellParams;
                 // Battery state comes from the last recorded point only. SPOT devices report text
                 // (GOOD or LOW, any case). MOBILE devices report a percentage: "19" shows low and
                 // "20" shows good. int.Parse throws on a non-numeric MOBILE value. A device of any
@@ -1336,10 +1336,10 @@ namespace ZalreDor
             ((ImageView)sender).ShowContextMenu();
         }
 
-        private TableRow AddColumnToHeader(TableRow tableHeaderRow, ViewGroup.LayoutParams rowParams, string tag, string text)
+        private TableRow AddColumnToHeader(TableRow tableHeaderRow, ViewGroup.LayoutParams cellParams, string tag, string text)
         {
             var tagTextView = new TextView(this);
-            tagTextView.LayoutParameters = rowParams;
+            tagTextView.LayoutParameters = cellParams;
             tagTextView.Tag = tag;
             tagTextView.Text = text;
             tagTextView.SetPadding(0, 10, 0, 10);

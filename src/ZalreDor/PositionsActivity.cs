@@ -191,10 +191,10 @@ namespace ZalreDor
         /// Returns the same row it was given, so header columns can be added one call after
         /// another.
         /// </summary>
-        private TableRow AddColumnToHeader(TableRow tableHeaderRow, TableRow.LayoutParams rowParams, string tag, string text)
+        private TableRow AddColumnToHeader(TableRow tableHeaderRow, TableRow.LayoutParams cellParams, string tag, string text)
         {
             TextView textViewItem = new TextView(this);
-            textViewItem.LayoutParameters = rowParams;
+            textViewItem.LayoutParameters = cellParams;
             textViewItem.Tag = tag;
             textViewItem.Text = text;
             textViewItem.SetPadding(0, 10, 0, 10);
